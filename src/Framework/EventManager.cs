@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using System;
+
+namespace Framework
+{
+    public class EventManager : IClose
+    {
+        private readonly Dictionary<int, Action<object, IEventArgs>> _allActions =
+            new Dictionary<int, Action<object, IEventArgs>>();
+        
+        public void AddListener<T>(Action<object, IEventArgs> handler) where T : IEventArgs
+        {
+            int eventId = typeof(T).GetHashCode();
+            Action<object, IEventArgs> innerAction = null;
+            if (!_allActions.TryGetValue(eventId, out innerAction))
+            {
+                _allActions[eventId] = handler;
+            }
+            else
+            {
+                innerAction += handler;
+                _allActions[eventId] = innerAction;
+            }
+        }
+        public void RemoveListener<T>(Action<object, IEventArgs> handler) where T : IEventArgs
+        {
+            int eventId = typeof(T).GetHashCode();
+            Action<object, IEventArgs> innerAction = null;
+            if (!_allActions.TryGetValue(eventId, out innerAction))
+            {
+                return;
+            }
+
+            if (innerAction != null)
+            {
+                innerAction -= handler;
+                if (innerAction == null)
+                {
+                    _allActions.Remove(eventId);
+                }
+                else
+                {
+                    _allActions[eventId] = innerAction;
+                }
+            }
+        }
+
+        public void Trigger<T>(object sender) where T : IEventArgs
+        {
+            int eventId = typeof(T).GetHashCode();
+            HanleEvent(sender, eventId);
+        }
+
+        public void Trigger(object sender, IEventArgs value)
+        {
+            HanleEvent(sender, value);
+        }
+
+        private void HanleEvent(object sender, IEventArgs args)
+        {
+            if (args==null)
+            {
+                return;
+            }
+            
+            Action<object, IEventArgs> innerAction = null;
+            int eventId = args.Id;
+            bool result = _allActions.TryGetValue(eventId, out innerAction);
+            if (result && innerAction != null)
+            {
+                innerAction(sender, args);
+            }
+        }
+
+        private void HanleEvent(object sender, int eventId)
+        {
+            Action<object, IEventArgs> innerAction = null;
+            bool result = _allActions.TryGetValue(eventId, out innerAction);
+            if (result && innerAction != null)
+            {
+                innerAction(sender, null);
+            }
+        }
+
+        public override void OnClose()
+        {
+            _allActions.Clear();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Framework
+{
+    public interface IApplicationFocus
+    {
+        /// <summary>
+        /// SoundManager implements this as an empty method.
+        /// </summary>
+        void OnApplicationFocus(bool focus);
+    }
+}

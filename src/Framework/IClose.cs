@@ -1,0 +1,7 @@
+namespace Framework
+{
+    public abstract class IClose
+    {
+        public abstract void OnClose();
+    }
+}

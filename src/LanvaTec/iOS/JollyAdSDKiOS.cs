@@ -1,0 +1,50 @@
+namespace LanvaTec.iOS
+{
+    /// <summary>
+    /// Install, ShowBanner and HideBanner only log or do nothing, and no native call is made.
+    /// </summary>
+    public class JollyAdSDKiOS : JSingleton<JollyAdSDKiOS>, IAdSDKWrapper
+    {
+        private bool _installed = false;
+
+        #region iOS原生方法
+
+
+        #endregion
+
+        // IAdSDKWrapper
+
+        public void Install()
+        {
+            if (_installed)
+            {
+                return;
+            }
+            Log.D("[AD] iOS call::[installed]");
+            
+        }
+
+        public void ShowAd(AdType type, string source = "")
+        {
+            // Ad types with no key mapping are dropped silently; the rest are only logged.
+            string adKey = JollyAdSDK.ADTypeToKey(type);
+            if (string.IsNullOrEmpty(adKey))
+            {
+                return;
+            }
+            // [AD] iOS call::[ShowAd]: RewardedVideo source: Test
+            Log.D("[AD] iOS call::[ShowAd]: " + adKey + " source: " + source);
+        }
+
+        public void ShowBanner(AdType type, string source = "")
+        {
+
+        }
+
+        public void HideBanner(AdType type, string source = "")
+        {
+
+        }
+    }
+
+}

@@ -57,8 +57,8 @@ public class FSMSystem : XSingleton<FSMSystem>
     {
         FSMState tempState = null;
 
-        // A NULL or unregistered target leaves the current state running.
-        if (targetState != FSMStateEnum.NULL)
+        // A None or unregistered target leaves the current state running.
+        if (targetState != FSMStateEnum.None)
         {
             if (state_Dic.TryGetValue(targetState, out tempState))
             {

@@ -57,3 +57,21 @@ public enum TraceEvent
     Redpacket_get_ads = 7,
     Target_finish = 8,
 }
+
+/// <summary>
+/// Power-up kinds; the value is the skill id (UISkillButton.id, GameController.OnUseSkill).
+/// </summary>
+public enum ItemType
+{
+    Bomb = 1,
+    Hammer = 2,
+}
+
+/// <summary>
+/// Redpacket_combine trace codes of the combo red-envelope panel's two buttons.
+/// </summary>
+public enum RedEnvelopeCollect
+{
+    Recieve = 1,
+    Continue = 2,
+}

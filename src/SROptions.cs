@@ -3,7 +3,7 @@ using System.ComponentModel;
 using SRDebugger;
 using Framework;
 using Framework.FSMState;
-using Game.GameSystem;
+using static Game.GameSystem;
 using UnityEngine;
 using UnityEngine.Scripting;
 using SRF.Service;

@@ -7,6 +7,7 @@ using UnityEngine.Networking;
 using static Framework.GameController;
 using System.Text;
 using Jolly.LitJson;
+using LitJson;
 
 
 /// <summary>
@@ -16,6 +17,18 @@ using Jolly.LitJson;
 /// </summary>
 public class Vendor : IClose, IUpdate
 {
+    /// <summary>
+    /// Click_icon trace codes of the main screen's icons; 3 (floating envelope), 6 (bomb) and 7
+    /// (hammer) are passed as literals by their callers.
+    /// </summary>
+    public enum IconTraceType
+    {
+        RedPacket = 1,
+        Task = 2,
+        FinalPrize = 4,
+        Withdraw = 5,
+    }
+
     /// <summary>
     /// Lazily created on first access. Init later makes the instance it runs on the shared one,
     /// replacing any instance made here.

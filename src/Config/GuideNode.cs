@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Game;
 using Framework;
 using Jolly.LitJson;
+using LitJson;
 using UnityEngine;
 
 namespace Config

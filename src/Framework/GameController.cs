@@ -943,7 +943,7 @@ namespace Framework {
         _fxLoading.Active = false;
       }
     }
-    public void ShowPopupMoney(object[] parameters) {
+    public void ShowPopupMoney(params object[] parameters) {
       if (_popupMoney == null) {
         var go = ResMan.Clone("uipanel/uigamemain/popup_money", "popup_money", _fxCenNode);
         if (go != null) {
@@ -1040,7 +1040,7 @@ namespace Framework {
       pool.InitWithData(ToastParent.transform, "uipanel/uigamemain/prompt_toast", 10);
       return pool;
     }
-    public void ShowPromptToast(string value, float startY) {
+    public void ShowPromptToast(string value, float startY = 0) {
       _toastItem = _promptToast.Get();
       if (_toastItem != null) {
         _toastItem.Show(value, startY);

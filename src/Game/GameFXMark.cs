@@ -1,4 +1,3 @@
-using Framework.Tools;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

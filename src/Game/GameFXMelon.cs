@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
-using Framework.Tools;
 using TMPro;
 
 namespace Game

@@ -1,5 +1,4 @@
 using Framework;
-using Framework.Tools;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.UI;
 using UnityEngine.UI;
 using TMPro;
 using Framework;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Game.Config;
+using Config;
 using System;
 
 namespace Game

@@ -3,11 +3,6 @@ using UnityEngine;
 
 namespace Game
 {
-	public interface IObjectPool
-	{
-		void OnObjectRelease(GameObject obj);
-	}
-
 	public abstract class PoolBase<T> : IObjectPool where T : Component
 	{
 		protected int _initNumber;

@@ -143,7 +143,7 @@ namespace Game
                     if (data.Success) {
                         if (IsComboReceive) {
                             if(Vendor.Instance.GetSourceType(data.realSource) == RedPacketType.Combine) {
-                                ComboPopupMoney(PopupMoneyType.RedEnvelopReceive, data.amount);
+                                ComboPopupMoney(PopupMoneyType.RedEnvelopReceive, (float)data.amount);
                                 // When the withdrawal-hint popup was shown, returning skips the
                                 // ordinary popup. On this path the WatchRV task is not counted.
                                 if (isOpenComboPopup) {
@@ -154,7 +154,7 @@ namespace Game
                             GameSystem._PlayerManager.AddActionNumber(TaskTag.WatchRV, 1);
                         } else {
                             if (Vendor.Instance.GetSourceType(data.realSource) == RedPacketType.Combine) {
-                                ComboPopupMoney(PopupMoneyType.RedEnvelop, data.amount);
+                                ComboPopupMoney(PopupMoneyType.RedEnvelop, (float)data.amount);
                                 if (isOpenComboPopup) {
                                     return;
                                 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Jolly.LitJson;
+using LitJson;
 using UnityEngine;
 
 namespace LanvaTec

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Jolly.LitJson;
+using LitJson;
 using System;
 
 namespace LanvaTec

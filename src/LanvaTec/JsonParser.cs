@@ -1,5 +1,6 @@
 using System;
 using Jolly.LitJson;
+using LitJson;
 
 namespace LanvaTec
 {

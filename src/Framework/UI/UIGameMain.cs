@@ -1,18 +1,12 @@
 using System.Collections.Generic;
-using ClassLibrary4;
-using DF;
 using DG.Tweening;
-using Framework.Event;
 using Framework.Time;
 using Framework.UI;
 using Game;
-using Game.Fruit;
 using SRDebugger;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static Game.BarrageConfig;
-using static Game.GameConfig;
 
 namespace Framework.UI
 {
@@ -426,7 +420,7 @@ namespace Framework.UI
 				UIMan.Toast("网络错误，领取红包失败！", 0);
 				return;
 			}
-			GameSystem._Vendor.GetRedPacketConfig(ClassLibrary4.Base.RedPacket.RedPacketType.CD);
+			GameSystem._Vendor.GetRedPacketConfig(RedPacketType.CD);
 		}
 
 		private void OnCDRwardEvent(object obj, IEventArgs args)

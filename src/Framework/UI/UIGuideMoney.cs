@@ -1,6 +1,4 @@
 using System;
-using Framework.Audio;
-using Framework.Event;
 using Framework.UI;
 using Game;
 using UnityEngine;

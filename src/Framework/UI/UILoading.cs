@@ -1,4 +1,3 @@
-using Framework.Event;
 using Framework.UI;
 using Game;
 using Spine.Unity;
@@ -32,11 +31,11 @@ namespace Framework.UI
 		{
 			// Each skeleton plays "start" once, then switches to repeating "loop" from its
 			// completion callback.
-			PlayAnim(_load_title, "start", () => {
-				PlayAnim(_load_title, "loop", null, true, 0);
+			SpineAnimationUtil.PlayAnim(_load_title, "start", () => {
+				SpineAnimationUtil.PlayAnim(_load_title, "loop", null, true, 0);
 			}, false, 0);
-			PlayAnim(_load_bg, "start", () => {
-				PlayAnim(_load_bg, "loop", null, true, 0);
+			SpineAnimationUtil.PlayAnim(_load_bg, "start", () => {
+				SpineAnimationUtil.PlayAnim(_load_bg, "loop", null, true, 0);
 			}, false, 0);
 		}
 

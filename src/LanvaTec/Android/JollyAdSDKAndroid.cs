@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Jolly.LitJson;
+using LitJson;
 using UnityEngine;
 
 namespace LanvaTec.Android

@@ -1,0 +1,17 @@
+using Xunit;
+
+namespace Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void FirstStartShowsLoadingThenMainScreenAndGuideMoneyPanel()
+        {
+            var output = PlayerRun.Run("wait 5\ndump\n");
+
+            Assert.Contains("UIGameMain/root_top/parent_money/btn_money [button]", output);
+            Assert.Contains("UIGuideMoney/panel/btn_play [button]", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+    }
+}

@@ -114,6 +114,8 @@ static class Program
                     var tmp = go.GetComponent<TMPro.TMP_Text>();
                     string s = text != null ? text.text : tmp != null ? tmp.text : null;
                     if (!string.IsNullOrEmpty(s)) Console.WriteLine(path + ": \"" + s.Replace("\r", "").Replace("\n", "\\n") + "\"");
+                    var image = go.GetComponent<Image>();
+                    if (image != null && image.enabled && image.sprite != null) Console.WriteLine(path + " <" + image.sprite.name + ">");
                     var b = go.GetComponent<Button>();
                     if (b != null && b.enabled) Console.WriteLine(path + " [button]");
                 });

@@ -86,7 +86,7 @@ namespace UnityEngine
         {
             if (!owner.m_go.activeInHierarchy || owner.m_destroyed)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             var co = new Coroutine { owner = owner, root = routine, methodName = name };
@@ -158,7 +158,6 @@ namespace UnityEngine
         {
             s_invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
         }
-        internal static bool IsInvoking(MonoBehaviour owner, string method) { return s_invokes.Exists(i => i.owner == owner && i.method == method); }
 
         internal static void RunInvokes()
         {

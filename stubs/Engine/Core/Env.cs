@@ -108,16 +108,12 @@ namespace UnityEngine
             if (!s_touching || index != 0) throw new ArgumentException("Index out of bounds.");
             return s_touch;
         }
-        public static bool touchSupported { get { return true; } }
-        public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition { get { return s_mouse; } }
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && s_up; }
         public static bool GetMouseButton(int button) { return button == 0 && s_touching && s_touch.phase != TouchPhase.Ended; }
         public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && s_key == key; }
         public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool anyKeyDown { get { return s_key != KeyCode.None || s_down; } }
     }
 
     public sealed class SleepTimeout
@@ -154,11 +150,8 @@ namespace UnityEngine
         }
         public static string dataPath { get { return s_data ?? Directory.GetCurrentDirectory(); } set { s_data = value; } }
         public static string streamingAssetsPath { get { return s_streaming ?? Path.Combine(dataPath, "StreamingAssets"); } set { s_streaming = value; } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static int targetFrameRate { get; set; } = -1;
         public static string version { get { return "1.0.0"; } }
         public static string identifier { get { return "com.example.fruitring"; } }

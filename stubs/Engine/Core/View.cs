@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Camera, Canvas and RectTransformUtility (orthographic projection onto a 1080x1920 screen).
+// Stand-in for UnityEngine's Camera (orthographic only), Canvas and RectTransformUtility (1080x1920 screen).
 using System.Linq;
 
 namespace UnityEngine
@@ -8,34 +8,27 @@ namespace UnityEngine
         // Public fields named as the engine's properties, so prefab data and the cloner carry them.
         public bool orthographic;
         public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
         public static Camera main
         {
-            get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); }
+            get { return EngineLoop.AllSceneObjects().Where(g => g.activeInHierarchy && g.CompareTag("MainCamera")).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
         }
-
-        // Half the view height at distance z in front of the camera.
-        float HalfHeight(float z) { return orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
 
         // Screen pixels (z = distance in front of the camera) to world space.
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
-            float hh = HalfHeight(p.z);
+            float hh = orthographicSize;
             var local = new Vector3((p.x / Screen.width - 0.5f) * 2f * hh * aspect, (p.y / Screen.height - 0.5f) * 2f * hh, p.z);
             return transform.position + transform.rotation * local;
         }
         public Vector3 WorldToScreenPoint(Vector3 w)
         {
             var local = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-            float hh = HalfHeight(local.z);
-            if (hh == 0f) return new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, local.z);
+            float hh = orthographicSize;
             return new Vector3((local.x / (2f * hh * aspect) + 0.5f) * Screen.width, (local.y / (2f * hh) + 0.5f) * Screen.height, local.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z)); }
-        public Vector3 WorldToViewportPoint(Vector3 w) { var s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
     }
 
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
@@ -84,11 +77,6 @@ namespace UnityEngine
             if (!ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out w)) return false;
             localPoint = rect.InverseTransformPoint(w);
             return true;
-        }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            Vector2 p;
-            return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out p) && rect.rect.Contains(p);
         }
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
         {

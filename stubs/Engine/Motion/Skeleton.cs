@@ -28,6 +28,8 @@ namespace Spine
         {
             var e = new TrackEntry { Loop = loop, length = Math.Max(owner.LengthOf(animationName), 1f / 60f) };
             tracks[trackIndex] = e;
+            // Spine's art is not drawn here, so what plays is logged, as audio is.
+            UnityEngine.Debug.Log("Spine play " + owner.transform.parent?.name + "/" + owner.name + " " + animationName);
             return e;
         }
 

@@ -992,6 +992,7 @@ namespace Framework {
         _curFruit.FruitNode = _currentNode;
         _curFruit.InitWithConfig(_fruitData);
         _linkedList.AddNode(_currentNode);
+        AddFruitRecord(_currentNode);
         _fruitItems.Add(_index, _curFruit);
         _index++;
         yield return new WaitForSeconds(.02f);
@@ -1076,7 +1077,6 @@ namespace Framework {
           _eventManager.Trigger<HammerEventArgs>(this);
         }, () => {
           RefreshNode(pre, next);
-          PlayerMan.AddActionNumber(TaskTag.UseItem, 1);
         });
       }
     }

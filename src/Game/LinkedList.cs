@@ -156,6 +156,7 @@ namespace Game
 
         public void AddNode(Node node)
         {
+            AddAngle(node);
             if (Head == null)
             {
                 Head = node;
@@ -168,7 +169,6 @@ namespace Game
             node.Previous = Last;
             Tail = node;
             Last = node;
-            AddAngle(node);
         }
 
         public void AddNode(Node node, Node pre)

@@ -88,9 +88,9 @@ namespace Game
             }
 
             _propsTime += deltaTime;
-            // The timer is not reset here. Until ResetPropsTime is called or IsOpenPanel is set,
-            // this pushes the panel again every frame.
+            // The timer restarts with each push, so a panel given up does not reopen at once.
             if (_propsTime >= _propsTotalTime) {
+                ResetPropsTime();
                 GameSystem._uiManager.Push<UIPropsUse>(false);
             }
         }

@@ -244,6 +244,7 @@ namespace Game
             if (XSingleton<GameController>.GetInstace.IsGuide || !IsBusiOpen) {
                 return;
             }
+            GameSystem._Vendor.GetRedPacketConfig(RedPacketType.Target);
         }
 
         private void RefreshSuper(object obj, IEventArgs args) {

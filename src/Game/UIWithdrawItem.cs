@@ -164,7 +164,7 @@ namespace Game
                     slider.fillAmount = (float)playerDayCount / (float)playerDayLimit;
                     isCanWithdraw = false;
                 }
-                else if (playerLevel >= _item.totalLevel)
+                else if (playerLevel < _item.totalLevel)
                 {
                     txt_describe.text = $"等级达到<color=red>{_item.totalLevel}</color>级";
                     txt_slider.text = $"Lv{Mathf.Clamp(playerLevel, 0, _item.totalLevel)}/Lv{_item.totalLevel}";

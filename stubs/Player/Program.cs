@@ -97,8 +97,8 @@ static class Program
             case "down": InputFeed.Press(new Vector2(F(w[1]), F(w[2]))); EngineLoop.Frame(); break;
             case "up": InputFeed.Release(); EngineLoop.Frame(); break;
             case "click":
-                Button button = null;
-                Walk((go, path) => { var b = go.GetComponent<Button>(); if (b != null && b.enabled && go.name == rest) button = b; });
+                Button button = null; int nth = w.Length > 2 ? int.Parse(w[2]) : 0, seen = 0;   // optional n: the n-th match, else the last
+                Walk((go, path) => { var b = go.GetComponent<Button>(); if (b != null && b.enabled && (go.name == w[1] || path.EndsWith("/" + w[1])) && (nth == 0 || ++seen == nth)) button = b; });
                 if (button == null) Console.WriteLine("no button " + rest);
                 else UIClicker.Click(button);
                 EngineLoop.Frame(); break;

@@ -34,7 +34,7 @@ namespace UnityEngine
             Debug.Log("Audio play " + m_clip.name);
         }
 
-        public void Stop() { playing = false; paused = false; }
+        public void Stop() { if (playing && m_clip != null) Debug.Log("Audio stop " + m_clip.name); playing = false; paused = false; }
 
         public void Pause()
         {

@@ -88,6 +88,7 @@ namespace UnityEngine
             if (want != c.m_live)
             {
                 c.m_live = want;
+                if (!want && c is Collider2D) TriggerStep.Drop((Collider2D)c);
                 var m = want ? cb.OnEnable : cb.OnDisable;
                 if (m != null) Call(m, c, null);
             }
@@ -127,6 +128,7 @@ namespace UnityEngine
                 if (c.m_live && !c.m_destroyed)
                 {
                     c.m_live = false;
+                    if (c is Collider2D) TriggerStep.Drop((Collider2D)c);
                     var m = Info(c.GetType()).OnDisable;
                     if (m != null) Call(m, c, null);
                 }

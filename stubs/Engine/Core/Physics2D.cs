@@ -45,6 +45,13 @@ namespace UnityEngine
         sealed class Pair { public Collider2D a, b; public Rigidbody2D ra, rb; }
         static Dictionary<long, Pair> s_touching = new Dictionary<long, Pair>();
 
+        // A collider disabled or destroyed ends its contacts at once, while both objects still exist (exits on disable).
+        internal static void Drop(Collider2D c)
+        {
+            foreach (var kv in s_touching.Where(kv => ReferenceEquals(kv.Value.a, c) || ReferenceEquals(kv.Value.b, c)).ToList())
+            { s_touching.Remove(kv.Key); Send(kv.Value, x => x.TriggerExit); }
+        }
+
         static bool Usable(Collider2D c)
         {
             if (!c.m_live || c.m_destroyed) return false;

@@ -266,7 +266,6 @@ namespace com.xstone.android.xsbusi
             if (!data.ContainsKey("value") || !int.TryParse(data["value"].ToString(), out fruit)) return;
             targets++;
             if (fruit >= 10) reportWatermelon();
-            else Offer(REWARD_ID_TARGET);
         }
 
         public static int getWatermelon() { return melons; }

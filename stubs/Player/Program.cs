@@ -52,7 +52,7 @@ static class Program
             try { Run(line); }
             catch (Exception e) { Debug.LogException(e); }
         }
-        EngineLoop.ApplicationQuit();          // OnApplicationQuit, then PlayerPrefs saved
+        EngineLoop.ApplicationQuit();          // OnApplicationQuit
         UnityEngine.Object.DestroyImmediate(system);
         return 0;
     }

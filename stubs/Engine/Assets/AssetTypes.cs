@@ -19,8 +19,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text
         {
@@ -46,20 +44,17 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        Texture2D tex;
-        internal Sprite(string name, Vector2 size, Texture2D texture = null, Rect? rect = null, Vector2? pivot = null)
+        internal Sprite(string name, Vector2 size, Rect? rect = null, Vector2? pivot = null)
         {
             this.name = name;
             this.rect = rect ?? new Rect(0, 0, size.x, size.y);
             this.pivot = pivot ?? new Vector2(this.rect.width * 0.5f, this.rect.height * 0.5f);
-            tex = texture;
         }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }   // in pixels, as in Unity
-        public Texture2D texture { get { return tex ?? (tex = new Texture2D((int)rect.width, (int)rect.height) { name = name }); } }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite(texture != null ? texture.name : "", new Vector2(rect.width, rect.height), texture, rect, new Vector2(pivot.x * rect.width, pivot.y * rect.height));
+            return new Sprite(texture != null ? texture.name : "", new Vector2(rect.width, rect.height), rect, new Vector2(pivot.x * rect.width, pivot.y * rect.height));
         }
     }
 

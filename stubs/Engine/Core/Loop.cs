@@ -148,7 +148,7 @@ namespace UnityEngine
             if (c.m_awoken && cb.OnDestroy != null) Call(cb.OnDestroy, c, null);
             c.m_destroyed = true;
             var mb = c as MonoBehaviour;
-            if (mb != null) { Coroutines.Stop(co => co.owner == mb); Coroutines.CancelInvoke(mb, null); }
+            if (mb != null) Coroutines.Stop(co => co.owner == mb);
         }
 
         // ---- the frame ----
@@ -174,7 +174,6 @@ namespace UnityEngine
 
             RunStarts();
             RunPhase(c => c.Update);
-            Coroutines.RunInvokes();
             Coroutines.Run(Coroutines.PhaseUpdate);
             var anim = Animate;
             if (anim != null) foreach (Action h in anim.GetInvocationList()) Guard(h);
@@ -230,8 +229,7 @@ namespace UnityEngine
 
         // ---- application events (the player calls these) ----
         public static void ApplicationFocus(bool focus) { Broadcast(c => c.Focus, new object[] { focus }); }
-        public static void ApplicationPause(bool pause) { Broadcast(c => c.Pause, new object[] { pause }); }
-        public static void ApplicationQuit() { Broadcast(c => c.Quit, null); PlayerPrefs.Save(); }
+        public static void ApplicationQuit() { Broadcast(c => c.Quit, null); }
         static void Broadcast(Func<Callbacks, MethodInfo> pick, object[] args)
         {
             foreach (var c in s_all.ToArray())
@@ -245,7 +243,7 @@ namespace UnityEngine
         // ---- reflection helpers ----
         internal sealed class Callbacks
         {
-            public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, Focus, Pause, Quit, TriggerEnter, TriggerStay, TriggerExit;
+            public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, Focus, Quit, TriggerEnter, TriggerStay, TriggerExit;
         }
         internal static Callbacks Info(Type t)
         {
@@ -256,7 +254,7 @@ namespace UnityEngine
                 Awake = Find(t, "Awake", null), OnEnable = Find(t, "OnEnable", null), Start = Find(t, "Start", null),
                 Update = Find(t, "Update", null), LateUpdate = Find(t, "LateUpdate", null), FixedUpdate = Find(t, "FixedUpdate", null),
                 OnDisable = Find(t, "OnDisable", null), OnDestroy = Find(t, "OnDestroy", null),
-                Focus = Find(t, "OnApplicationFocus", typeof(bool)), Pause = Find(t, "OnApplicationPause", typeof(bool)), Quit = Find(t, "OnApplicationQuit", null),
+                Focus = Find(t, "OnApplicationFocus", typeof(bool)), Quit = Find(t, "OnApplicationQuit", null),
                 TriggerEnter = Find(t, "OnTriggerEnter2D", typeof(Collider2D)), TriggerStay = Find(t, "OnTriggerStay2D", typeof(Collider2D)),
                 TriggerExit = Find(t, "OnTriggerExit2D", typeof(Collider2D)),
             };

@@ -12,7 +12,6 @@ namespace UnityEngine
         // Public fields named as the engine's properties, so prefab data and the cloner carry them.
         public RigidbodyType2D bodyType;
         public bool simulated = true;
-        public float gravityScale = 1f;
     }
 
     public class Collider2D : Behaviour

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's Camera (orthographic only), Canvas and RectTransformUtility (1080x1920 screen).
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -9,12 +8,6 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 5f;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
-        public static Camera main
-        {
-            get { return EngineLoop.AllSceneObjects().Where(g => g.activeInHierarchy && g.CompareTag("MainCamera")).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
-        }
 
         // Screen pixels (z = distance in front of the camera) to world space.
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -22,12 +15,6 @@ namespace UnityEngine
             float hh = orthographicSize;
             var local = new Vector3((p.x / Screen.width - 0.5f) * 2f * hh * aspect, (p.y / Screen.height - 0.5f) * 2f * hh, p.z);
             return transform.position + transform.rotation * local;
-        }
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            var local = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-            float hh = orthographicSize;
-            return new Vector3((local.x / (2f * hh * aspect) + 0.5f) * Screen.width, (local.y / (2f * hh) + 0.5f) * Screen.height, local.z);
         }
     }
 
@@ -37,19 +24,7 @@ namespace UnityEngine
     {
         public RenderMode renderMode;
         public Camera worldCamera;
-        public float planeDistance = 100f;
-        public bool overrideSorting;
         public int sortingOrder;
-        public bool isRootCanvas { get { return (object)transform.parent == null || transform.parent.GetComponentInParent<Canvas>(true) == null; } }
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas root = this;
-                for (var t = transform.parent; (object)t != null; t = t.parent) { var c = t.GetComponent<Canvas>(); if (c != null) root = c; }
-                return root;
-            }
-        }
     }
 
     public static class RectTransformUtility
@@ -77,10 +52,6 @@ namespace UnityEngine
             if (!ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out w)) return false;
             localPoint = rect.InverseTransformPoint(w);
             return true;
-        }
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
-        {
-            return cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
         }
     }
 }

@@ -26,27 +26,22 @@ namespace Framework
 
         public static void Update(float deltaTime)
         {
-            // Indexed, so a module created during the loop is ticked from the next frame on.
-            for (int i = 0, n = _order.Count; i < n; i++)
-                (_order[i] as IUpdate)?.OnUpdate(deltaTime);
+            Each<IUpdate>(m => m.OnUpdate(deltaTime));
         }
 
         public static void LateUpdate(float deltaTime)
         {
-            for (int i = 0, n = _order.Count; i < n; i++)
-                (_order[i] as ILateUpdate)?.OnLateUpdate(deltaTime);
+            Each<ILateUpdate>(m => m.OnLateUpdate(deltaTime));
         }
 
         public static void FixedUpdate(float deltaTime)
         {
-            for (int i = 0, n = _order.Count; i < n; i++)
-                (_order[i] as IFixedUpdate)?.OnFixedUpdate(deltaTime);
+            Each<IFixedUpdate>(m => m.OnFixedUpdate(deltaTime));
         }
 
         public static void ApplicationFocus(bool focus)
         {
-            for (int i = 0, n = _order.Count; i < n; i++)
-                (_order[i] as IApplicationFocus)?.OnApplicationFocus(focus);
+            Each<IApplicationFocus>(m => m.OnApplicationFocus(focus));
         }
 
         public static void ShutDown()
@@ -55,6 +50,17 @@ namespace Framework
                 (_order[i] as IClose)?.OnClose();
             _order.Clear();
             _modules.Clear();
+        }
+
+        private static void Each<T>(Action<T> call) where T : class
+        {
+            // Indexed, so a module created during the loop is reached from the next call on.
+            for (int i = 0, n = _order.Count; i < n; i++)
+            {
+                var module = _order[i] as T;
+                if (module != null)
+                    call(module);
+            }
         }
     }
 }

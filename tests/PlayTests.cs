@@ -81,20 +81,27 @@ namespace Tests
         [Fact]
         public void ReachingTargetsOpensSuccessPanelSetsNextTargetAndCountsTheWatermelon()
         {
-            // A 4 shot onto the ring's 4 makes the target 5; then 5..9 onto the last merged fruit (where it settled).
-            var s = new StringBuilder(Guide + GuideShot + "click duck\n" + NextFruit(0, 4) + Tap(-8.6) + "wait 1.5\ndump\nwait 3\ndump\n");
+            // The newbie envelope is taken; a 4 shot onto the ring's 4 makes the target 5; then 5..9 onto the last
+            // merged fruit (where it settled). The combo envelope then the watermelon's super envelope are taken.
+            var s = new StringBuilder(Guide + GuideShot + "click btn_receive\nwait 3\nclick duck\n" + NextFruit(0, 4) + Tap(-8.6) + "wait 1.5\ndump\nwait 3\ndump\n");
             double[] aims = { -2.15, -16.45, -32.25, -49.45, -40.15 };
             for (int i = 0; i < aims.Length; i++) s.Append(NextFruit(4 + i, 5 + i) + Tap(aims[i]) + "wait 4.5\n");
-            var output = PlayerRun.Run(s + "dump\n", debug: true);
+            var output = PlayerRun.Run(s + "wait 3\ndump\nclick btn_receive\nwait 3\ndump\nclick btn_receive\nwait 3\ndump\nclick item2\nwait 1\ndump\n", debug: true);
             var d = Dumps(output);
 
             Assert.Contains("UIRoot/UICanvas/PANELLAYOUT/UISuccessPanel/target_fruit <fruit_05>", d[0]);
             Assert.DoesNotContain("UISuccessPanel", d[1]);
             Assert.Contains("root_top/target/target_icon <fruit_06>", d[1]);
+            Assert.Equal(6, output.Split('\n').Count(l => l.Contains("UmengEvent: [target_finish]")));
             Assert.Contains("[target_finish]: {\"value\":10}", output);
+            Assert.DoesNotContain("UISuccessPanel", d[2]);
             Assert.Contains("UIGameMain/bottom/right/watermelon/watermelon_num: \"x1\"", d[2]);
             Assert.Contains("root_top/target/target_icon <baoxiang>", d[2]);
             Assert.DoesNotContain("<fruit_10>", string.Join("", Ring(d[2])));
+            Assert.Contains("PANELLAYOUT/UISuperMoney/panel/btn_receive [button]", d[3]);
+            Assert.DoesNotContain("UISuperMoney", d[4]);
+            Assert.Contains("btn_money/txt_moneynum: \"0.8\"", d[4]);   // newbie 0.30 + combo 0.25 + super 0.25
+            Assert.Contains("UIFinalReward/root/item_cashout/progress_bg/label_progress: \"1/2\"", d[5]);
         }
 
         [Fact]

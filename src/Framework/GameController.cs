@@ -611,11 +611,14 @@ namespace Framework {
       // preferring the previous one.
       if (_fruitData.FruitID == 10) {
         PlayerMan.AddWatermelonNum(1);
+        _Vendor.ReportWatermelon();
         PlayerMan.AddActionNumber(TaskTag.Melon, 1);
         Delete(_currentNode.ID);
         _fruitItems.Remove(_currentNode.ID);
         Node nextNode = _currentNode.Previous == null ? _currentNode.Next : _currentNode.Previous;
         _linkedList.Delete(_currentNode);
+        MaxFruitNode();
+        _maxFruitId = _maxFruitNode == null ? 1 : _maxFruitNode.FruitID;
         if (nextNode != null) {
           _currentNode = nextNode;
           _fruit = _fruitItems[_currentNode.ID];

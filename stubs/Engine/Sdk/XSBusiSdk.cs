@@ -257,15 +257,10 @@ namespace com.xstone.android.xsbusi
             Offer(REWARD_ID_LUCKY);
         }
 
-        /// <summary>Analytics events seen by the server: a reached target counts a level; a watermelon (fruit 10) counts a melon.</summary>
+        /// <summary>Analytics events seen by the server: a reached target counts a level.</summary>
         internal static void OnTrace(string eventName, string json)
         {
-            if (eventName != "target_finish" || string.IsNullOrEmpty(json)) return;
-            var data = JsonMapper.ToObject(json);
-            int fruit;
-            if (!data.ContainsKey("value") || !int.TryParse(data["value"].ToString(), out fruit)) return;
-            targets++;
-            if (fruit >= 10) reportWatermelon();
+            if (eventName == "target_finish" && !string.IsNullOrEmpty(json) && JsonMapper.ToObject(json).ContainsKey("value")) targets++;
         }
 
         public static int getWatermelon() { return melons; }

@@ -100,6 +100,16 @@ namespace Tests
                 Assert.DoesNotContain(BombNum, d[3]);
             else
                 Assert.Contains("skill_hammer/hammer/hammer <hammer>", d[3]);
+
+            // The hammer takes the 4 and the magic wand raises the 2 and the 1; a 1, a 6 and an 8 shot make the five
+            // kinds 1, 2, 3, 6, 8 only when the raised fruits count as their new kinds.
+            Func<int, string> shoot = n => "click duck\n" + string.Concat(Enumerable.Repeat("click FruitID+\n", n))
+                + "click ChangeFruit\nclick SRDebugClose\nwait 0.5\ntap 720 1400\nwait 3\n";
+            d = Dumps(PlayerRun.Run(Guide + "click btn_close\nclick btn_hammer\nwait 1\ntap 580 1400\nwait 3\nclick btn_bomb\nwait 4.5\n"
+                + shoot(1) + shoot(5) + shoot(2) + "wait 30\ndump\n", debug: true));
+            Assert.Equal("<fruit_03>,<fruit_02>", Ring(d[0]));
+            Assert.Contains("/fruit/root/icon <fruit_08>", d[0]);
+            Assert.Contains(panel + "btn_use [button]", d[0]);
         }
     }
 }

@@ -75,6 +75,7 @@ namespace Tests
             Assert.Contains("txt_moneynum: \"0.3\"", d[3]);
             Assert.Contains(Main + "root_top/parent_money/btn_money/withdraw_redot <redot>", d[4]);
             Assert.Contains(Panel + "UIMoneySuccess/panel/txt_money: \"提现成功\"", d[5]);
+            Assert.Contains("txt_moneynum: \"0.79\"", d[5]);                 // 1.09 less the 0.30 withdrawn
             Assert.Contains("banner/label: \"您已成功提现!\"", d[5]);
             Assert.Contains("Item_1/btn_reward2 [button]", d[5]);
             Assert.Contains(Panel + "UIMoneyRecord/txt_record: \"历史总提现：<color=yellow>0.30元</color>\"", d[6]);

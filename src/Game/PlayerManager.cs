@@ -8,7 +8,7 @@ namespace Game
 {
     /// <summary>
     /// Holds the player's saved progress in memory. Fields are loaded from PlayerData in InitData
-    /// and written back only by Save, which runs on focus loss and on the daily reset.
+    /// and written back only by Save, which runs on focus loss.
     /// </summary>
     public class PlayerManager : IClose, IApplicationFocus
     {
@@ -220,7 +220,8 @@ namespace Game
         }
 
         /// <summary>
-        /// Resets only the daily counts; lifetime totals are kept. Saves immediately.
+        /// Resets only the daily counts and the daily tasks' claims; lifetime totals and achievements
+        /// are kept. This reaches storage on the next Save.
         /// </summary>
         public void ClearDailyActionNumbers() {
             if (_userActions == null) {
@@ -230,7 +231,9 @@ namespace Game
             foreach (var item in _userActions) {
                 item.num = 0;
             }
-            Save();
+            foreach (var task in GameSystem.TaskManager.Config.dailyTasks) {
+                GameSystem.TaskManager.SetTaskClaimed(task.taskId, false);
+            }
         }
 
         public int GetDailyTaskNumber(TaskTag type) {

@@ -385,10 +385,12 @@ namespace Framework.UI
         public override void OnPause()
         {
             Debugger.Log("PauseTask");
+            EventMan.RemoveListener<EscapeEventArgs>(OnEscape);
         }
         public override void OnResume()
         {
             Debugger.Log("ResumeTask");
+            EventMan.AddListener<EscapeEventArgs>(OnEscape);
         }
         public override void OnClose()
         {
@@ -688,6 +690,7 @@ namespace Framework.UI
                 if (withdrawresult.Success)
                 {
                     UIMan.Push<UIMoneySuccess>(false);
+                    Player.UpdateUserMoney();
                     XSingleton<GameController>.GetInstace.ShowPromptToast("您已成功提现!");
                 }
                 // This is checked apart from Success, so a failed claim can still trigger a

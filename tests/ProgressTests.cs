@@ -108,7 +108,7 @@ namespace Tests
             var data = PlayerRun.NewDataFolder();
             var output = PlayerRun.Run(Guide + "click duck\nclick FruitID-\ndump\n" + string.Concat(Enumerable.Repeat("click FruitID+\n", 9)) +
                 "click ChangeFruit\nclick AddHammer\nclick AddBomb\nclick DebugReportMelon\nclick TimeScale-\ndump\n" +
-                "click TimeScale+\nclick DeletePlayerData\nwait 0.25\n", data, true);
+                "click TimeScale+\nfocus 0\nclick DeletePlayerData\nwait 0.25\n", data, true);
             var d = Dumps(output);
 
             Assert.Contains("SRDebugPanel/FruitID: \"FruitID: 0\"", d[0]);      // kept within its range
@@ -127,7 +127,7 @@ namespace Tests
         public void FocusLossSavesAndANewDayAddsOneBombAndOneHammerAndReopensDailyTasks()
         {
             var data = PlayerRun.NewDataFolder();
-            var first = Dumps(PlayerRun.Run(Guide + ClaimUseItems + "click UIRewardProps/panel/btn_reward\nwait 1\ndump\nfocus 0\nwait 1\n", data, true))[0];
+            var first = Dumps(PlayerRun.Run(Guide + ClaimUseItems + "click UIRewardProps/panel/btn_reward\nwait 1\ndump\nfocus 0\n", data, true))[0];
             var again = Dumps(PlayerRun.Run("wait 5\ndump\nfocus 0\nwait 1\n", data))[0];
 
             Assert.Equal(Ring(first), Ring(again));

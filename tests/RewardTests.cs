@@ -58,13 +58,14 @@ namespace Tests
         }
 
         [Fact]
-        public void WithdrawalBindsWeChatRefusesEarlyThenPaysAndRecords()
+        public void WithdrawalBindsWeChatRefusesEarlyThenPaysAndRecordsAndTheServerKeepsThemOverARestart()
         {
+            var data = PlayerRun.NewDataFolder();
             var output = PlayerRun.Run(Guide + "click btn_receive\nwait 3\nclick btn_money\nwait 1\ndump\n"
                 + "click Item_1/btn_reward\nwait 1\ndump\nclick btn_login\nwait 1.2\nclick Item_1/btn_reward\nwait 0.5\ndump\nclick btn_close\nwait 1\n"
                 + "click btn_timing\nwait 3\nclick btn_float_money_1\nwait 3\nclick btn_float_money_2\nwait 3\nclick btn_float_money_3\nwait 3\ndump\n"
                 + "click btn_money\nwait 1\nclick Item_1/btn_reward\nwait 0.5\ndump\nclick btn_record\nwait 1\ndump\nclick btn_close\nwait 1\n"
-                + "click btn_help\nwait 1\ndump\nclick btn_ok\nwait 1\nclick btn_details\nwait 1\ndump\n");
+                + "click btn_help\nwait 1\ndump\nclick btn_ok\nwait 1\nclick btn_details\nwait 1\ndump\nfocus 0\n", data);
             var d = Dumps(output);
             Assert.Contains("Item_1/welfare_bg/txt_welfare: \"新人专享\"", d[1]);
             Assert.Contains("Item_1/txt_describe: \"领取<color=red>4</color>个红包即可提现\"", d[1]);
@@ -83,6 +84,12 @@ namespace Tests
             Assert.Contains(Panel + "UIRules/panel/title_rules <title_rules>", d[7]);
             Assert.Contains(Panel + "UIRules/panel/title_instructions <title_instructions>", d[8]);
             Assert.Contains("UIRules/panel/label_info: \"1.提现需先绑定微信。", d[8]);
+
+            var again = Dumps(PlayerRun.Run("wait 5\ndump\nclick btn_setting\nwait 1\ndump\nclick UISetting/panel/btn_close\nclick btn_money\nwait 1\nclick btn_record\nwait 1\ndump\n", data));
+            Assert.DoesNotContain("UIGuideMoney", again[1]);
+            Assert.Contains("txt_moneynum: \"0.79\"", again[1]);
+            Assert.Contains("UISetting/panel/txt_name: \"微信用户\"", again[2]);
+            Assert.Contains("UIMoneyRecord/scroll/Content/Item_1/txt_success: \"成功提现\"", again[3]);
         }
 
         [Fact]

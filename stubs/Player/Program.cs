@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -51,10 +52,25 @@ static class Program
             if (line == "quit") break;
             try { Run(line); }
             catch (Exception e) { Debug.LogException(e); }
+            Settle();
         }
         EngineLoop.ApplicationQuit();          // OnApplicationQuit
         UnityEngine.Object.DestroyImmediate(system);
+        Settle();
         return 0;
+    }
+
+    // A person's inputs come far apart compared with a file write: after each command and before the end, the
+    // background work that the game started (thread-pool work such as its save) may finish, for at most 2 s.
+    static void Settle()
+    {
+        int max, free, ports;
+        ThreadPool.GetMaxThreads(out max, out ports);
+        for (var until = DateTime.UtcNow.AddSeconds(2); DateTime.UtcNow < until; Thread.Sleep(5))
+        {
+            ThreadPool.GetAvailableThreads(out free, out ports);
+            if (free == max) return;
+        }
     }
 
     static string FindAssets(string dir)

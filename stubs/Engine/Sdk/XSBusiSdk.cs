@@ -1,11 +1,14 @@
 // Stand-in for the phone SDK's Java class com.xstone.android.xsbusi.XSBusiSdk: plays the business server (cash
 // balance, red envelopes, withdrawals and records, WeChat binding, tasks, lottery, watermelons, prompt texts),
-// keeping its state in memory. Requests without a return value answer later through Phone.Send.
+// keeping a user's account in one file in the game's data folder. Requests without a return value answer later
+// through Phone.Send.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using LitJson;
+using UnityEngine;
 
 namespace com.xstone.android.xsbusi
 {
@@ -44,37 +47,53 @@ namespace com.xstone.android.xsbusi
             new[] { 11, 2, 1, 5, 100 }, new[] { 12, 2, 2, 5, 100 }, new[] { 13, 2, 3, 20, 200 }, new[] { 14, 2, 4, 10, 100 }, new[] { 15, 2, 5, 20, 200 },
         };
 
-        static long cents;
-        static int packets, merges, melons, targets, draws, nextConfigId = 1;
-        static bool newbieGiven;
-        internal static bool WXBound;
-        static readonly Dictionary<DateTime, int> packetsByDay = new Dictionary<DateTime, int>();
-        static readonly HashSet<DateTime> daysSeen = new HashSet<DateTime>();
+        class Record { public int id, status; public string amount, date, info, msg; }
+        // The user's account on the server.
+        class State
+        {
+            public long cents;
+            public int packets, merges, melons, targets, draws;
+            public bool newbieGiven, wxBound;
+            public Dictionary<string, int> packetsByDay = new Dictionary<string, int>();   // day -> envelopes taken
+            public List<string> daysSeen = new List<string>();
+            public List<int> optionsUsed = new List<int>();                                 // one-time withdrawal options paid
+            public List<long> drawChances = new List<long>();                               // expiry times (ms)
+            public List<Lucky> luckyWithdraws = new List<Lucky>();
+            public List<Record> records = new List<Record>();
+            public int[] taskProgress = new int[Tasks.Length];
+            public bool[] taskClaimed = new bool[Tasks.Length];
+        }
+        static State state;
+        static int nextConfigId = 1;
         static readonly Dictionary<string, int[]> offered = new Dictionary<string, int[]>();   // configId -> source, cents
-        static readonly List<long> drawChances = new List<long>();                              // expiry times (ms)
         static List<Lucky> luckyShown = new List<Lucky>();
-        static readonly List<Lucky> luckyWithdraws = new List<Lucky>();
-        static readonly List<JsonData> records = new List<JsonData>();
-        static readonly int[] taskProgress = new int[Tasks.Length];
-        static readonly bool[] taskClaimed = new bool[Tasks.Length];
 
+        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "xsbusi-account.json"); } }
+        /// <summary>The account, read from its file at first use.</summary>
+        static State S { get { return state ?? (state = File.Exists(FilePath) ? JsonMapper.ToObject<State>(File.ReadAllText(FilePath)) : new State()); } }
+        static void Save() { File.WriteAllText(FilePath, JsonMapper.ToJson(S)); }
+
+        internal static bool WXBound { get { return S.wxBound; } }
         static string Money(long c) { return (c / 100m).ToString("0.00", CultureInfo.InvariantCulture); }
         static string Yuan(long c) { return Money(c).TrimEnd('0').TrimEnd('.'); }
         static long Cents(string yuan) { return (long)(decimal.Parse(yuan, CultureInfo.InvariantCulture) * 100); }
-        static int Today { get { int n; packetsByDay.TryGetValue(DateTime.Now.Date, out n); return n; } }
-        static int DaysLogin { get { daysSeen.Add(DateTime.Now.Date); return daysSeen.Count; } }
+        static string Day { get { return DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture); } }
+        static int Today { get { int n; S.packetsByDay.TryGetValue(Day, out n); return n; } }
+        static int DaysLogin { get { if (!S.daysSeen.Contains(Day)) { S.daysSeen.Add(Day); Save(); } return S.daysSeen.Count; } }
+        static int Residue(Option o) { return S.optionsUsed.Contains(o.id) ? 0 : o.residue; }
 
-        static void AddCash(long c) { cents += c; Phone.Send("sync_amount", null); }
+        static void AddCash(long c) { S.cents += c; Save(); Phone.Send("sync_amount", null); }
 
         // ---- balance and red envelopes ----
-        public static string getUserAmount() { return Money(cents); }
-        public static bool isBusiOpen() { daysSeen.Add(DateTime.Now.Date); return true; }
+        public static string getUserAmount() { return Money(S.cents); }
+        public static bool isBusiOpen() { return DaysLogin > 0; }
 
         /// <summary>A merge is reported: returns merges left before the next combo envelope (0 = one is sent now).</summary>
         public static int syntheticCheck()
         {
-            merges++;
-            if (merges % MergesPerCombo != 0) return MergesPerCombo - merges % MergesPerCombo;
+            S.merges++;
+            Save();
+            if (S.merges % MergesPerCombo != 0) return MergesPerCombo - S.merges % MergesPerCombo;
             Offer(REWARD_ID_COMBINE);
             return 0;
         }
@@ -87,11 +106,11 @@ namespace com.xstone.android.xsbusi
 
         static void Offer(int source)
         {
-            int value = PacketCents[Math.Min(packets, PacketCents.Length - 1)];
+            int value = PacketCents[Math.Min(S.packets, PacketCents.Length - 1)];
             string id = (nextConfigId++).ToString(CultureInfo.InvariantCulture);
             offered[id] = new[] { source, value };
             Phone.Send("redpacket_config", Phone.Obj("code", "0", "msg", "", "config", Phone.Obj("configId", id,
-                "value", value / 100.0, "antiMode", false, "level", targets, "huanChongStatus", false,
+                "value", value / 100.0, "antiMode", false, "level", S.targets, "huanChongStatus", false,
                 "source", source, "realSource", source, "showRedUI", true)));
         }
 
@@ -106,16 +125,17 @@ namespace com.xstone.android.xsbusi
             }
             offered.Remove(id);
             long amount = playVideo ? offer[1] : Math.Max(1, offer[1] / 5);
-            packets++;
-            packetsByDay[DateTime.Now.Date] = Today + 1;
+            S.packets++;
+            S.packetsByDay[Day] = Today + 1;
             AddCash(amount);
             Phone.Send("redpacket_got", Phone.Obj("code", "0", "msg", "领取成功", "amount", amount / 100.0, "realSource", offer[0]));
         }
 
         public static void onGuideCombineComplete()
         {
-            if (newbieGiven) return;
-            newbieGiven = true;
+            if (S.newbieGiven) return;
+            S.newbieGiven = true;
+            Save();
             Offer(REWARD_ID_NEW);
         }
 
@@ -123,7 +143,7 @@ namespace com.xstone.android.xsbusi
         public static long getFloatRewardCD() { return 30; }
         public static long getCDRewardCD() { return 300; }
         public static long getCrabRewardCD() { return 20; }
-        public static int getDTSUCCCount() { return packets; }
+        public static int getDTSUCCCount() { return S.packets; }
         public static int getFirstWithdraw() { return FirstWithdrawPackets; }
         public static int getWithdrawSecondLimit() { return DailyPackets; }
 
@@ -150,11 +170,11 @@ namespace com.xstone.android.xsbusi
                 var o = Options.FirstOrDefault(x => x.id == id);
                 if (o == null) return "提现档位不存在";
                 amount = o.cents;
-                if (o.residue == 0) return "该档位已提现";
-                if (o.type == 1 && packets < FirstWithdrawPackets) return "再领取" + (FirstWithdrawPackets - packets) + "次红包即可提现";
-                if (o.type != 1 && (Today < DailyPackets || DaysLogin < o.days || targets < o.level)) return "还未满足提现条件";
+                if (Residue(o) == 0) return "该档位已提现";
+                if (o.type == 1 && S.packets < FirstWithdrawPackets) return "再领取" + (FirstWithdrawPackets - S.packets) + "次红包即可提现";
+                if (o.type != 1 && (Today < DailyPackets || DaysLogin < o.days || S.targets < o.level)) return "还未满足提现条件";
             }
-            return cents < amount ? "余额不足" : null;
+            return S.cents < amount ? "余额不足" : null;
         }
 
         public static bool hasWithdraw()
@@ -166,8 +186,8 @@ namespace com.xstone.android.xsbusi
 
         public static string getLuckyWithdrawList()
         {
-            luckyWithdraws.RemoveAll(l => l.used || l.expire <= Phone.NowMs);
-            luckyShown = new List<Lucky>(luckyWithdraws);
+            S.luckyWithdraws.RemoveAll(l => l.used || l.expire <= Phone.NowMs);
+            luckyShown = new List<Lucky>(S.luckyWithdraws);
             return Phone.Arr(luckyShown.Select(l => Phone.Obj("expireTimeStamp", l.expire, "rewardValue", l.value))).ToJson();
         }
 
@@ -175,13 +195,13 @@ namespace com.xstone.android.xsbusi
         {
             int days = DaysLogin;
             var items = Options.Select(o => Phone.Obj("id", o.id, "balance", Yuan(o.cents),
-                "type", o.type, "residue", o.residue, "daysUp", 0, "totalDdays", o.days, "totalLevel", o.level,
+                "type", o.type, "residue", Residue(o), "daysUp", 0, "totalDdays", o.days, "totalLevel", o.level,
                 "daysLogin", days, "expireTime", 0L, "tipBar1", o.type == 1
                     ? "新人专享，领取" + FirstWithdrawPackets + "个红包即可提现。"
                     : "账户余额满足" + Yuan(o.cents) + "元即可提现"));
             var tips = new[] { "1.提现需先绑定微信。", "2.新人专享档位每个账号限一次。", "3.其余档位需满足余额、累计登录天数、每日红包数和等级条件。" };
             Phone.Send("withdraw_config", Phone.Obj("code", "0", "msg", "success", "data", Phone.Obj(
-                "daysLogin", days, "dayCount", Today, "level", targets, "nextlevelTitleCount", Math.Max(0, DailyPackets - Today),
+                "daysLogin", days, "dayCount", Today, "level", S.targets, "nextlevelTitleCount", Math.Max(0, DailyPackets - Today),
                 "tipBarList", Phone.Arr(tips.Select(t => new JsonData(t))), "serverLogin", true, "withdrawConfigs", Phone.Arr(items))));
         }
 
@@ -195,38 +215,39 @@ namespace com.xstone.android.xsbusi
                 return;
             }
             if (id >= 1000) LuckyAt(id - 1000).used = true;
-            else { var o = Options.First(x => x.id == id); if (o.type == 1) o.residue = 0; }
-            records.Add(Phone.Obj("id", records.Count + 1, "amount", Money(amount), "date", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
-                "status", 1, "info", "微信零钱", "msg", ""));
+            else if (Options.First(x => x.id == id).type == 1) S.optionsUsed.Add(id);
+            S.records.Add(new Record { id = S.records.Count + 1, amount = Money(amount), date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+                status = 1, info = "微信零钱", msg = "" });
             AddCash(-amount);
             Phone.Send("withdraw", Phone.Obj("code", "0", "msg", "提现成功", "refresh", true));
         }
 
         public static void getWithdrawRecord(int maxId)
         {
-            Phone.Send("withdraw_record", Phone.Obj("code", "0", "msg", "", "data", Phone.Arr(records.Skip(Math.Max(0, maxId)))));
+            Phone.Send("withdraw_record", Phone.Obj("code", "0", "msg", "", "data", Phone.Arr(S.records.Skip(Math.Max(0, maxId)).Select(r => JsonMapper.ToObject(JsonMapper.ToJson(r))))));
         }
 
         // ---- WeChat sign-in ----
-        public static bool isWXBind() { return WXBound; }
-        public static void wxBind() { WXBound = true; Phone.Send("wxbind", Phone.Obj("code", "0", "msg", "微信登录成功")); }
-        public static void unBindWX() { WXBound = false; }
+        public static bool isWXBind() { return S.wxBound; }
+        public static void wxBind() { S.wxBound = true; Save(); Phone.Send("wxbind", Phone.Obj("code", "0", "msg", "微信登录成功")); }
+        public static void unBindWX() { S.wxBound = false; Save(); }
 
         // ---- tasks ----
-        static int Status(int i) { return taskClaimed[i] ? 3 : taskProgress[i] >= Tasks[i][3] ? 2 : 1; }
+        static int Status(int i) { return S.taskClaimed[i] ? 3 : S.taskProgress[i] >= Tasks[i][3] ? 2 : 1; }
 
         public static string getTaskList()
         {
             Func<int, JsonData> list = type => Phone.Arr(Enumerable.Range(0, Tasks.Length).Where(i => Tasks[i][1] == type)
                 .Select(i => Phone.Obj("taskId", Tasks[i][0], "amount", Money(Tasks[i][4]), "status", Status(i), "taskTag", Tasks[i][2],
-                    "tagNum", Tasks[i][3], "alreadyNum", taskProgress[i], "alreadyAllNum", taskProgress[i], "rewardType", 1, "rewardNum", 0)));
+                    "tagNum", Tasks[i][3], "alreadyNum", S.taskProgress[i], "alreadyAllNum", S.taskProgress[i], "rewardType", 1, "rewardNum", 0)));
             return Phone.Obj("code", "0", "msg", "", "data", Phone.Obj("taskList", list(1), "achievementList", list(2))).ToJson();
         }
 
         public static void reportTask(int taskType, int taskTag)
         {
             for (int i = 0; i < Tasks.Length; i++)
-                if (Tasks[i][1] == taskType && Tasks[i][2] == taskTag) taskProgress[i]++;
+                if (Tasks[i][1] == taskType && Tasks[i][2] == taskTag) S.taskProgress[i]++;
+            Save();
         }
 
         public static void getTaskReward(int taskType, int taskId)
@@ -237,7 +258,7 @@ namespace com.xstone.android.xsbusi
                 Phone.Send("task_reward", Phone.Obj("code", "1", "msg", i < 0 ? "任务不存在" : "任务未完成或已领取", "amount", "0", "rewardType", 1, "rewardNum", 0));
                 return;
             }
-            taskClaimed[i] = true;
+            S.taskClaimed[i] = true;
             AddCash(Tasks[i][4]);
             Phone.Send("task_reward", Phone.Obj("code", "0", "msg", "领取成功", "amount", Money(Tasks[i][4]), "rewardType", 1, "rewardNum", 0));
         }
@@ -247,27 +268,28 @@ namespace com.xstone.android.xsbusi
         // ---- watermelons and lottery ----
         public static void reportWatermelon()
         {
-            melons++;
-            if (melons % MelonsPerDraw == 0)
+            S.melons++;
+            if (S.melons % MelonsPerDraw == 0)
             {
                 long expire = Phone.NowMs + DrawLifeMs;
-                while (drawChances.Contains(expire)) expire++;
-                drawChances.Add(expire);
+                while (S.drawChances.Contains(expire)) expire++;
+                S.drawChances.Add(expire);
             }
+            Save();
             Offer(REWARD_ID_LUCKY);
         }
 
         /// <summary>Analytics events seen by the server: a reached target counts a level.</summary>
         internal static void OnTrace(string eventName, string json)
         {
-            if (eventName == "target_finish" && !string.IsNullOrEmpty(json) && JsonMapper.ToObject(json).ContainsKey("value")) targets++;
+            if (eventName == "target_finish" && !string.IsNullOrEmpty(json) && JsonMapper.ToObject(json).ContainsKey("value")) { S.targets++; Save(); }
         }
 
-        public static int getWatermelon() { return melons; }
+        public static int getWatermelon() { return S.melons; }
         public static int getNextDrawWatermelon() { return MelonsPerDraw; }
-        public static int getNextDrawGap() { return MelonsPerDraw - melons % MelonsPerDraw; }
+        public static int getNextDrawGap() { return MelonsPerDraw - S.melons % MelonsPerDraw; }
 
-        static IEnumerable<long> LiveChances() { return drawChances.Where(t => t > Phone.NowMs); }
+        static IEnumerable<long> LiveChances() { return S.drawChances.Where(t => t > Phone.NowMs); }
         public static bool getCanLucky() { return LiveChances().Any(); }
         /// <summary>Comma-separated expiry times (ms) of the unused draw chances; each is also the chance's id.</summary>
         public static string getLuckyData() { return string.Join(",", LiveChances()); }
@@ -281,16 +303,16 @@ namespace com.xstone.android.xsbusi
         /// <summary>Draws alternate: cash (0.1, 0.2, 0.5 in turn), then a limited-time withdrawal quota (1, 3 in turn).</summary>
         public static void luckDraw(long id)
         {
-            if (!drawChances.Remove(id) || id <= Phone.NowMs)
+            if (!S.drawChances.Remove(id) || id <= Phone.NowMs)
             {
                 Phone.Send("lucky_result", Phone.Obj("code", "1", "msg", "抽奖机会已失效"));
                 return;
             }
-            int prize = draws % 2 == 0 ? (draws / 2) % 3 : 3 + (draws / 2) % 2;
-            draws++;
+            int prize = S.draws % 2 == 0 ? (S.draws / 2) % 3 : 3 + (S.draws / 2) % 2;
+            S.draws++;
             var p = Prizes[prize];
             if (p[1] == "1") AddCash(Cents(p[2]));
-            else luckyWithdraws.Add(new Lucky { expire = Phone.NowMs + LuckyWithdrawLifeMs, value = p[2] });
+            else { S.luckyWithdraws.Add(new Lucky { expire = Phone.NowMs + LuckyWithdrawLifeMs, value = p[2] }); Save(); }
             Phone.Send("lucky_result", Phone.Obj("code", "0", "msg", "恭喜中奖", "rewardId", prize + 1,
                 "rewardType", int.Parse(p[1]), "rewardValue", p[2]));
         }
@@ -300,11 +322,11 @@ namespace com.xstone.android.xsbusi
         public static string getGuideBubblesText()
         {
             var first = Options[0];
-            var next = Options.Where(o => o.residue != 0 && o.cents > cents).OrderBy(o => o.cents).FirstOrDefault();
+            var next = Options.Where(o => Residue(o) != 0 && o.cents > S.cents).OrderBy(o => o.cents).FirstOrDefault();
             JsonData info;
-            if (first.residue != 0 && packets < FirstWithdrawPackets)
-                info = Prompt(2, (FirstWithdrawPackets - packets).ToString(), Yuan(first.cents));
-            else if (next != null) info = Prompt(1, Money(next.cents - cents), Yuan(next.cents));
+            if (Residue(first) != 0 && S.packets < FirstWithdrawPackets)
+                info = Prompt(2, (FirstWithdrawPackets - S.packets).ToString(), Yuan(first.cents));
+            else if (next != null) info = Prompt(1, Money(next.cents - S.cents), Yuan(next.cents));
             else if (Today < DailyPackets) info = Prompt(2, (DailyPackets - Today).ToString(), "");
             else info = Prompt(4, "", "");
             return info.ToJson();
@@ -314,9 +336,9 @@ namespace com.xstone.android.xsbusi
         public static string getFruitTipText()
         {
             var first = Options[0];
-            return (first.residue != 0 && packets < FirstWithdrawPackets
-                ? Prompt(1, (FirstWithdrawPackets - packets).ToString(), Yuan(first.cents))
-                : Prompt(3, (MergesPerCombo - merges % MergesPerCombo).ToString(), "领取红包")).ToJson();
+            return (Residue(first) != 0 && S.packets < FirstWithdrawPackets
+                ? Prompt(1, (FirstWithdrawPackets - S.packets).ToString(), Yuan(first.cents))
+                : Prompt(3, (MergesPerCombo - S.merges % MergesPerCombo).ToString(), "领取红包")).ToJson();
         }
 
         static JsonData Prompt(int phase, string firstValue, string secondValue)

@@ -86,7 +86,10 @@ namespace Tests
             var s = new StringBuilder(Guide + GuideShot + "click btn_receive\nwait 3\nclick duck\n" + NextFruit(0, 4) + Tap(-8.6) + "wait 1.5\ndump\nwait 3\ndump\n");
             double[] aims = { -2.15, -16.45, -32.25, -49.45, -40.15 };
             for (int i = 0; i < aims.Length; i++) s.Append(NextFruit(4 + i, 5 + i) + Tap(aims[i]) + "wait 4.5\n");
-            var output = PlayerRun.Run(s + "wait 3\ndump\nclick btn_receive\nwait 3\ndump\nclick btn_receive\nwait 3\ndump\nclick item2\nwait 1\ndump\n", debug: true);
+            s.Append("wait 3\ndump\nclick btn_receive\nwait 3\ndump\nclick btn_receive\nwait 3\ndump\nclick item2\nwait 1\ndump\n");
+            // An 8 and a 6 shot leave four kinds on the ring (2, 1, 8, 6): too few for the props panel once idle.
+            s.Append("click btn_close\nwait 1\n" + NextFruit(9, 8) + Tap(0) + "wait 3\n" + NextFruit(8, 6) + Tap(0) + "wait 3\nclick SRDebugClose\nwait 32\ndump\n");
+            var output = PlayerRun.Run(s.ToString(), debug: true);
             var d = Dumps(output);
 
             Assert.Contains("UIRoot/UICanvas/PANELLAYOUT/UISuccessPanel/target_fruit <fruit_05>", d[0]);
@@ -102,6 +105,8 @@ namespace Tests
             Assert.DoesNotContain("UISuperMoney", d[4]);
             Assert.Contains("btn_money/txt_moneynum: \"0.8\"", d[4]);   // newbie 0.30 + combo 0.25 + super 0.25
             Assert.Contains("UIFinalReward/root/item_cashout/progress_bg/label_progress: \"1/2\"", d[5]);
+            Assert.Equal(new[] { "<fruit_02>", "<fruit_01>", "<fruit_08>", "<fruit_06>" }, Ring(d[6]).Take(4));
+            Assert.DoesNotContain("UIPropsUse", d[6]);
         }
 
         [Fact]

@@ -32,15 +32,18 @@ namespace Tests
         public void MagicWandRaisesFruitsAndUsesStockThenRewardVideoGivesOne()
         {
             // The hammer first takes the 4 away, so raising the 2 and the 1 does not reach the target.
-            var d = Dumps(PlayerRun.Run(Guide + "click btn_hammer\nwait 1\ntap 580 1400\nwait 3\n"
+            var output = PlayerRun.Run(Guide + "click btn_hammer\nwait 1\ntap 580 1400\nwait 3\n"
                 + "click btn_bomb\nwait 0.5\ndump\nwait 4\ndump\n"
-                + "click btn_bomb\nwait 0.5\ndump\nclick btn_reward\nwait 0.5\ndump\n"));
+                + "click btn_bomb\nwait 0.5\ndump\nclick btn_reward\nwait 0.5\ndump\n", debug: true);
+            var d = Dumps(output);
 
             Assert.Contains("UIPopupPanel/prompt_popup/txt_title <txt_mofabang>", d[0]);
             Assert.Equal("<fruit_02>,<fruit_01>", Ring(d[0]));
             Assert.Contains(BombNum + "\"x1\"", d[0]);
             Assert.Equal("<fruit_03>,<fruit_02>", Ring(d[1]));
             Assert.DoesNotContain(BombNum, d[1]);
+            // The ring's angle total (logged by the game) grows with the raised fruits: 2, 1 = 18.6 became 3, 2.
+            Assert.Contains("总角度为：21.5<", output);
             // None in stock: the video plays, then the reward panel offers one, given on closing it.
             Assert.Contains("UIRewardProps/panel/txt_num: \"+1\"", d[2]);
             Assert.Contains("UIRewardProps/panel/icon <Skill1>", d[2]);

@@ -196,6 +196,30 @@ public class RuleTests : IDisposable
         Assert.Equal(new[] { 1, 1 }, new[] { shared, other });
     }
 
+    // What Unity's SceneManager does for a scene missing from the build: no operation.
+    class NoSceneHelp : IResourceHelp
+    {
+        public GameObject Clone(string path, string name, Transform parent) { return null; }
+        public T LoadAsset<T>(string path) where T : UnityEngine.Object { return null; }
+        public T LoadResAsset<T>(string path) where T : UnityEngine.Object { return null; }
+        public void StartPreLoadAsset(Action callBack) { }
+        public void AddressToKeyAndName(string address, out string key, out string name) { key = name = ""; }
+        public void UnloadAsset(string name, bool unload = false) { }
+        public T LoadExits<T>(string key, string name) where T : UnityEngine.Object { return null; }
+        public AsyncOperation LoadSceneAsync(string sceneName, UnityEngine.SceneManagement.LoadSceneMode mode) { return null; }
+        public AsyncOperation UnloadSceneAsync(string sceneName) { return null; }
+        public void Clear() { }
+    }
+
+    [Fact]
+    public void ASceneLoadThatGivesNoOperationLeavesTheUpdatesRunning()
+    {
+        var rm = new ResourceManager();
+        rm.SetResourceHelper(new NoSceneHelp());
+        Assert.Null(rm.LoadSceneAsync("Missing"));
+        rm.OnUpdate(0.02f);
+    }
+
     [Fact]
     public void TaskStatusFollowsCountsAndClaimsAndDrivesTheRedDot()
     {

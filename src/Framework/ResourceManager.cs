@@ -68,8 +68,11 @@ namespace Framework
 
             var asyncOperation = _resourceHelp.LoadSceneAsync(sceneName, mode);
             // Loading a scene whose earlier load is still tracked throws, because Add rejects
-            // duplicate keys.
-            _sceneAsyncOperations.Add(sceneName, asyncOperation);
+            // duplicate keys. A scene that is not in the build gives no operation to track.
+            if (asyncOperation != null)
+            {
+                _sceneAsyncOperations.Add(sceneName, asyncOperation);
+            }
             return asyncOperation;
         }
 

@@ -103,9 +103,9 @@ namespace Framework
             {
                 ao = SceneManager.LoadSceneAsync(sceneName, mode);
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                Debugger.LogError("{0}---{1}", sceneName);
+                Debugger.LogError("{0}---{1}", sceneName, e);
             }
 
             return ao;

@@ -547,6 +547,7 @@ namespace Framework {
     public void OnResetGame() {
       _linkedList.Delete();
       _fruitItems.Clear();
+      _fruitRecord.Clear();
       _maxFruitId = 1;
       _comboIndex = 0;
       _targetIndex = -1;
@@ -694,6 +695,7 @@ namespace Framework {
       // loss checks instead of coming back here.
       IsGuide = false;
       if (_fruitData.FruitID == 10) {
+        SubFruitRecord(_currentNode);
         Delete(_currentNode.ID);
         _fruitItems.Remove(_currentNode.ID);
         _linkedList.Delete(_currentNode);
@@ -845,7 +847,7 @@ namespace Framework {
       if (item != null) {
         item.Position = pos;
         item.Scale = fruit.IconScale;
-        item.Show(_fruit.FruitData.FruitColor);
+        item.Show(fruit.FruitData.FruitColor);
       }
     }
 

@@ -201,6 +201,7 @@ namespace Framework
             {
                 g_Instance._score = 0;
                 g_Instance._historyScore = 0;
+                g_Instance._watermelonNum = 0;
                 g_Instance._isGuide = true;
                 g_Instance._regularTime = 0;
                 g_Instance._loginTime = 0;

@@ -31,17 +31,21 @@ namespace Framework
         {
             var path = cfg_BasePath + "/" + model + ".data";
 
-            if (File.Exists(path))
+            lock (lockObj)
             {
-                var bf = new BinaryFormatter();
+                if (File.Exists(path))
+                {
+                    var bf = new BinaryFormatter();
 
-                var file = File.Open(path, FileMode.OpenOrCreate, FileAccess.Read);
+                    using (var file = File.Open(path, FileMode.OpenOrCreate, FileAccess.Read))
+                    {
+                        file.Seek(0, SeekOrigin.Begin);
 
-                file.Seek(0, SeekOrigin.Begin);
+                        model = (T) bf.Deserialize(file);
 
-                model = (T) bf.Deserialize(file);
-
-                file.Close();
+                        file.Close();
+                    }
+                }
             }
         }
 
@@ -68,22 +72,27 @@ namespace Framework
                 {
                     lock (lockObj)
                     {
+                        // The new save is written beside the old one, which is replaced only
+                        // once the write has succeeded.
+                        using (var file = File.Create(path + ".tmp"))
+                        {
+                            var bf = new BinaryFormatter();
+
+                            bf.Serialize(file, model);
+
+                            file.Flush();
+
+                            file.Close();
+
+                            file.Dispose();
+                        }
+
                         if (File.Exists(path))
                         {
                             File.Delete(path);
                         }
 
-                        var file = File.Create(path);
-
-                        var bf = new BinaryFormatter();
-
-                        bf.Serialize(file, model);
-
-                        file.Flush();
-
-                        file.Close();
-
-                        file.Dispose();
+                        File.Move(path + ".tmp", path);
                     }
                 }
                 catch (Exception e)

@@ -28,21 +28,24 @@ namespace Framework.Time
             for (int i = 0; i < _handlers.Count; i++)
             {
                 // Count is re-read each pass, so handlers added by a callback run in this same
-                // pass. A removal shifts later handlers down one place, so the next one is passed
-                // over until the following call.
+                // pass. A handler removed here steps the index back, so the next one still runs.
                 TimerHandler timerHandler = _handlers[i];
                 //判断是否想要销毁 
                 if (timerHandler.isDestory)
                 {
                     // isDestory removes without calling; isClear calls once with args and then
                     // removes. Neither flag is set inside this class.
-                    clear(timerHandler.method);
+                    _handlers.Remove(timerHandler);
+                    timerHandler.clear();
+                    i--;
                 }
                 //判断是否需要马上触发 然后销毁
                 else if (timerHandler.isClear)
                 {
                     timerHandler.method.DynamicInvoke(timerHandler.args);
-                    clear(timerHandler.method);
+                    _handlers.Remove(timerHandler);
+                    timerHandler.clear();
+                    i--;
                 }
                 else
                 {
@@ -76,7 +79,9 @@ namespace Framework.Time
                         else
                         {
                             timerHandler.method.DynamicInvoke(timerHandler.args);
-                            clear(timerHandler.method);
+                            _handlers.Remove(timerHandler);
+                            timerHandler.clear();
+                            i--;
                         }
                     }
                 }
@@ -224,10 +229,8 @@ namespace Framework.Time
 
         public long GetTimeStamp()
         {
-            // This uses local DateTime.Now, so it differs from UTC epoch seconds by the local
-            // offset (28800 more at UTC+8). Convert.ToInt64 rounds to nearest with ties to even
-            // rather than truncating.
-            return Convert.ToInt64((DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds);
+            // Convert.ToInt64 rounds to nearest with ties to even rather than truncating.
+            return Convert.ToInt64((DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds);
         }
     }
 

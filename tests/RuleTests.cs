@@ -196,6 +196,25 @@ public class RuleTests : IDisposable
         Assert.Equal(new[] { 1, 1 }, new[] { shared, other });
     }
 
+    class Sounds : Framework.Sound.SoundManager
+    {
+        public Sounds(AudioClip clip) { SetSoundRoot = new GameObject("sounds"); audioClipDict[clip.name] = clip; }
+    }
+
+    [Fact]
+    public void SoundsPauseAndResumeBeforeAnyMusicAndAFinishedEffectStaysOver()
+    {
+        GameSystem._PlayerManager = new PlayerManager { IsOpenSound = true };
+        var sound = new Sounds(new AudioClip { name = "pop" });   // zero length: over once played
+        sound.PlaySound("pop");
+        var log = new StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(log);
+        try { sound.ChangeBgMusicVolume(0.5f); sound.PauseAllSound(); sound.PlayAllSound(); }
+        finally { Console.SetOut(stdout); }
+        Assert.DoesNotContain("Audio play pop", log.ToString());
+    }
+
     [Fact]
     public void TaskStatusFollowsCountsAndClaimsAndDrivesTheRedDot()
     {

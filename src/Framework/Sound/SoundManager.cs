@@ -72,12 +72,19 @@ namespace Framework.Sound
                 Debugger.Log("<color = red>path=Null</color>");
             }
 
-            // First request for a path loads the clip; later requests reuse the cached one.
-            if (!audioClipDict.ContainsKey(path))
+            // With effects turned off in player settings, nothing is loaded or played.
+            if (!Game.GameSystem._PlayerManager.IsOpenSound)
+            {
+                return;
+            }
+
+            // First request for a path loads the clip; later requests reuse the cached one once
+            // it has loaded.
+            if (!audioClipDict.ContainsKey(path) || audioClipDict[path] == null)
             {
                 var clip = Game.GameSystem._resourceManager.LoadAsset<AudioClip>(string.Format(soundPath + path));
 
-                audioClipDict.Add(path, clip);
+                audioClipDict[path] = clip;
             }
 
             // Overlapping effects each get their own source: the first idle one, or a newly added
@@ -88,6 +95,7 @@ namespace Framework.Sound
 
             audio.volume = volume;
             audio.loop = isLoop;
+            audio.pitch = 1f;
 
             audio.Play();
         }
@@ -117,11 +125,11 @@ namespace Framework.Sound
             // "sounds/syntheticbg", so renaming a member changes the file.
             var resPath = type.ToString().ToLower();
 
-            if (!audioClipDict.ContainsKey(resPath))
+            if (!audioClipDict.ContainsKey(resPath) || audioClipDict[resPath] == null)
             {
                 var clip = Game.GameSystem._resourceManager.LoadAsset<AudioClip>(string.Format(soundPath + resPath));
 
-                audioClipDict.Add(resPath, clip);
+                audioClipDict[resPath] = clip;
             }
 
             var audio = UnusedToUsed();
@@ -172,10 +180,10 @@ namespace Framework.Sound
                 return;
             }
                 
-            if (!audioClipDict.ContainsKey(path))
+            if (!audioClipDict.ContainsKey(path) || audioClipDict[path] == null)
             {
                 var clip = Game.GameSystem._resourceManager.LoadAsset<AudioClip>(string.Format(soundPath + path));
-                audioClipDict.Add(path, clip);
+                audioClipDict[path] = clip;
             }
 
             bgMusicAudio.clip = audioClipDict[path];
@@ -202,7 +210,8 @@ namespace Framework.Sound
         /// </summary>
         public void ChangeBgMusicVolume(float volume)
         {
-            bgMusicAudio.volume = volume;
+            if (bgMusicAudio != null)
+                bgMusicAudio.volume = volume;
         }
 
         /// <summary>
@@ -212,7 +221,8 @@ namespace Framework.Sound
         {
             foreach (AudioSource t in usedSoundAudioSourceList)
                 t.Pause();
-            bgMusicAudio.Pause();
+            if (bgMusicAudio != null)
+                bgMusicAudio.Pause();
         }
 
         /// <summary>
@@ -220,9 +230,12 @@ namespace Framework.Sound
         /// </summary>
         public void PlayAllSound()
         {
+            // UnPause resumes only what PauseAllSound paused; finished or stopped sources stay
+            // silent.
             foreach (AudioSource t in usedSoundAudioSourceList)
-                t.Play();
-            bgMusicAudio.Play();
+                t.UnPause();
+            if (bgMusicAudio != null)
+                bgMusicAudio.UnPause();
         }
 
         /// <summary>
@@ -231,16 +244,21 @@ namespace Framework.Sound
         public void StopAllSound()
         {
             foreach (AudioSource t in usedSoundAudioSourceList)
+            {
                 t.Stop();
-            bgMusicAudio.Stop();
-            // With the list cleared, later effects add new AudioSource components instead of
-            // reusing these.
+                Object.Destroy(t);
+            }
+            if (bgMusicAudio != null)
+                bgMusicAudio.Stop();
+            // The sources are destroyed with the list cleared, so later effects add new
+            // AudioSource components in their place.
             usedSoundAudioSourceList.Clear();
         }
 
         public void StopBGMusic()
         {
-            bgMusicAudio.Stop();
+            if (bgMusicAudio != null)
+                bgMusicAudio.Stop();
         }
 
         public override void OnClose()

@@ -41,5 +41,8 @@ namespace UnityEngine
             if (!isPlaying) return;
             pausedAt = Elapsed; paused = true;
         }
+
+        // Resumes a paused source only; a stopped or finished one stays silent.
+        public void UnPause() { if (paused) Play(); }
     }
 }

@@ -245,6 +245,24 @@ namespace Framework.UI
 
 		public override void OnExit()
 		{
+			// The listeners and the heartbeat loop that OnEnter and the guide finish started end
+			// with the view.
+			EventMan.RemoveListener<TouchUpEventArgs>(OnCreate);
+			EventMan.RemoveListener<TouchDownEventArgs>(OnTouchDownEvent);
+			EventMan.RemoveListener<TouchUpEventArgs>(OnTouchUpEvent);
+			EventMan.RemoveListener<TargetFruitEventArgs>(OnCompleteTarget);
+			EventMan.RemoveListener<ComboEventArgs>(OnComboEvent);
+			EventMan.RemoveListener<ScoreEventArgs>(OnScoreEvent);
+			EventMan.RemoveListener<MoneyEventArgs>(OnMoneyEvent);
+			EventMan.RemoveListener<PlayMoneyEffectEventArgs>(OnPlayMoneyEffect);
+			EventMan.RemoveListener<BombEventArgs>(OnUseBombEvent);
+			EventMan.RemoveListener<HammerEventArgs>(OnHammerEvent);
+			EventMan.RemoveListener<WatermelonEventArgs>(OnWatermelonEvent);
+			EventMan.RemoveListener<GuideFinishEventArgs>(OnGuideFinishEvent);
+			EventMan.RemoveListener<CDRewardEventArgs>(OnCDRwardEvent);
+			EventMan.RemoveListener<OpenWithdrawalFingle>(OnWithdrawFingle);
+			if (_timerHandler != null)
+				_timerHandler.isDestory = true;
 		}
 
 		public override void OnInit()
@@ -592,8 +610,11 @@ namespace Framework.UI
 
 			float time = 1;
 			// Runs every 1 s and is skipped during the guide. Each dot is toggled only when its
-			// state changes, so the finger shows or hides only when the withdraw dot flips.
-			TimeMan.doLoop(time, new Handler(() =>
+			// state changes, so the finger shows or hides only when the withdraw dot flips. A
+			// loop started before is ended, so one runs at a time.
+			if (_timerHandler != null)
+				_timerHandler.isDestory = true;
+			_timerHandler = TimeMan.doLoop(time, new Handler(() =>
 			{
 				if (GameCon.IsGuide) return;
 

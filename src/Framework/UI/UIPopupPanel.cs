@@ -85,6 +85,7 @@ namespace Framework.UI
       
         public override void OnExit()
         {
+            EventMan.RemoveListener<PromptPopupEventArgs>(OnPromptPopupEvent);
         }
 
         public override void OnInit()

@@ -196,6 +196,27 @@ public class RuleTests : IDisposable
         Assert.Equal(new[] { 1, 1 }, new[] { shared, other });
     }
 
+    [Fact]
+    public void APopupPanelThatHasExitedNoLongerShowsPrompts()
+    {
+        var events = GameSystem._eventManager;
+        GameSystem._eventManager = new EventManager();
+        GameSystem._PlayerManager = new PlayerManager();
+        try
+        {
+            GameObject prefab = null;
+            UnityEngine.AddressableAssets.Addressables.LoadAssetsAsync<GameObject>("uipanel", g => { if (g.name == "uipopuppanel") prefab = g; });
+            EngineLoop.Frame();
+            var panel = UnityEngine.Object.Instantiate(prefab, null).GetComponent<Framework.UI.UIPopupPanel>();
+            panel.InitPrototy();
+            panel.OnEnter();
+            panel.OnExit();
+            GameSystem._eventManager.Trigger(this, new PromptPopupEventArgs { Type = PopupType.Guide });
+            Assert.False(panel.transform.Find("background").gameObject.activeSelf);
+        }
+        finally { GameSystem._eventManager = events; }
+    }
+
     class Sounds : Framework.Sound.SoundManager
     {
         public Sounds(AudioClip clip) { SetSoundRoot = new GameObject("sounds"); audioClipDict[clip.name] = clip; }

@@ -221,6 +221,46 @@ public class RuleTests : IDisposable
     }
 
     [Fact]
+    public void APopupPanelThatHasExitedNoLongerShowsPrompts()
+    {
+        var events = GameSystem._eventManager;
+        GameSystem._eventManager = new EventManager();
+        GameSystem._PlayerManager = new PlayerManager();
+        try
+        {
+            GameObject prefab = null;
+            UnityEngine.AddressableAssets.Addressables.LoadAssetsAsync<GameObject>("uipanel", g => { if (g.name == "uipopuppanel") prefab = g; });
+            EngineLoop.Frame();
+            var panel = UnityEngine.Object.Instantiate(prefab, null).GetComponent<Framework.UI.UIPopupPanel>();
+            panel.InitPrototy();
+            panel.OnEnter();
+            panel.OnExit();
+            GameSystem._eventManager.Trigger(this, new PromptPopupEventArgs { Type = PopupType.Guide });
+            Assert.False(panel.transform.Find("background").gameObject.activeSelf);
+        }
+        finally { GameSystem._eventManager = events; }
+    }
+
+    class Sounds : Framework.Sound.SoundManager
+    {
+        public Sounds(AudioClip clip) { SetSoundRoot = new GameObject("sounds"); audioClipDict[clip.name] = clip; }
+    }
+
+    [Fact]
+    public void SoundsPauseAndResumeBeforeAnyMusicAndAFinishedEffectStaysOver()
+    {
+        GameSystem._PlayerManager = new PlayerManager { IsOpenSound = true };
+        var sound = new Sounds(new AudioClip { name = "pop" });   // zero length: over once played
+        sound.PlaySound("pop");
+        var log = new StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(log);
+        try { sound.ChangeBgMusicVolume(0.5f); sound.PauseAllSound(); sound.PlayAllSound(); }
+        finally { Console.SetOut(stdout); }
+        Assert.DoesNotContain("Audio play pop", log.ToString());
+    }
+
+    [Fact]
     public void TaskStatusFollowsCountsAndClaimsAndDrivesTheRedDot()
     {
         var pm = new PlayerManager();

@@ -781,7 +781,7 @@ public class Vendor : IClose, IUpdate
         // Reads the SDK clock on every access.
         get
         {
-            return GalroZa.TimeStampToDate(ServerTimeStamp);
+            return GalroZa.TimeStampToDate(ServerTimeStamp).ToLocalTime();
         }
     }
 

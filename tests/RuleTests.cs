@@ -232,6 +232,47 @@ public class RuleTests : IDisposable
         Assert.Equal(TaskManager.TASK_HAS_CLAIMED, tasks.GetAchievementById(101).status);
     }
 
+    [Fact]
+    public void ServerTimeIsTheDevicesLocalTime()
+    {
+        string tz = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "Etc/GMT-14");   // a device 14 h east of UTC
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            GalroZa.Init();
+            Assert.InRange((GalroZa.GetServerTime() - DateTime.Now).TotalMinutes, -1, 1);
+            Assert.InRange((new Vendor().ServerTimeDate - DateTime.Now).TotalMinutes, -1, 1);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", tz);
+            TimeZoneInfo.ClearCachedData();
+        }
+    }
+
+    [Fact]
+    public void SavedGuideNodesAreWhatTheNextLoadReads()
+    {
+        string root = AssetStore.Root, assets = Application.dataPath;
+        var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "guide-" + Guid.NewGuid().ToString("N")));
+        Application.dataPath = dir.FullName;
+        AssetStore.Root = Path.Combine(dir.FullName, "Game");
+        try
+        {
+            var guide = new GuideNode();
+            guide.SetConfig(new Node(7, 12.5f, 3, 80));
+            guide.Save();
+            Assert.Equal(guide.guideNodes[0].ToString(), Assert.Single(GuideNode.Load().guideNodes).ToString());
+        }
+        finally
+        {
+            AssetStore.Root = root;
+            Application.dataPath = assets;
+            dir.Delete(true);
+        }
+    }
+
     static Vendor InitVendor() { JollyBusiSDK.Init(); var v = new Vendor(); v.Init(); return v; }
 
     static void Push(string action, string data)

@@ -65,8 +65,8 @@ namespace Config
         {
             get
             {
-                // The same extensionless path serves Resources.Load and Save. In Save,
-                // File.WriteAllText resolves it against the working directory.
+                // The extensionless path Resources.Load takes. Save writes it, as a .json file,
+                // into the project's Resources folder.
                 return Path.Combine("Configs/guide_config");
             }
         }
@@ -105,13 +105,14 @@ namespace Config
         {
             // The parent folder is created first because File.WriteAllText fails when the
             // directory does not exist.
-            string fileDir = Directory.GetParent(FilePath).FullName;
+            string filePath = Path.Combine(Application.dataPath, "Game/Resources", FilePath + ".json");
+            string fileDir = Directory.GetParent(filePath).FullName;
             if (!Directory.Exists(fileDir))
                 Directory.CreateDirectory(fileDir);
             string jsonData = JsonMapper.ToJson(this);
             // Replaces the whole file with every node held, including those added through
             // SetConfig.
-            File.WriteAllText(FilePath, jsonData);
+            File.WriteAllText(filePath, jsonData);
         }
     }
 }

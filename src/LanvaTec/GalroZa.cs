@@ -339,7 +339,7 @@ namespace LanvaTec
         public static DateTime GetServerTime()
         {
             long t = GetServerTimeStamp();
-            return t > 0 ? TimeStampToDate(t) : DateTime.Now;
+            return t > 0 ? TimeStampToDate(t).ToLocalTime() : DateTime.Now;
         }
 
         /// <summary>

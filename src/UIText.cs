@@ -13,6 +13,7 @@ public class UIText : Text
     public string key = "";
     protected long _targetNum = 0;
     protected long _currentNum = 0;
+    protected Tweener _rollTween;
 
     /// <summary>
     /// 筹码滚动
@@ -27,7 +28,9 @@ public class UIText : Text
         // Show the start value at once, before the tween's first update.
         this.text = _currentNum.ToString();
 
-        DOTween.To(() => _currentNum, (x) => _currentNum = x, _targetNum, distant).OnUpdate(() =>
+        // A roll still running on this label stops, so only the new one writes the counter.
+        _rollTween?.Kill();
+        _rollTween = DOTween.To(() => _currentNum, (x) => _currentNum = x, _targetNum, distant).OnUpdate(() =>
         {
             this.text = _currentNum.ToString();
 

@@ -323,7 +323,7 @@ public class Vendor : IClose, IUpdate
     {
         var jsonData = RedPacketData.Parse(json);
         //所有请求出错回调都走这里
-        if (!jsonData.Success)
+        if (jsonData != null && !jsonData.Success)
         {
             var errMsg = jsonData.msg;
             if (string.IsNullOrEmpty(errMsg))
@@ -467,10 +467,10 @@ public class Vendor : IClose, IUpdate
     private void OnGetWXBindData(string json)
     {
         var jsonData = JsonParser.ToObject(json);
-        if(jsonData.ContainsKey("code"))
+        if(jsonData != null && jsonData.ContainsKey("code"))
         {
             var result = jsonData["code"].ToString() == "0";
-            onWXBindHandle?.Invoke(result, jsonData["msg"].ToString());
+            onWXBindHandle?.Invoke(result, jsonData.ContainsKey("msg") ? jsonData["msg"].ToString() : "");
             onWXBindHandle = null;
         }
         
@@ -662,7 +662,7 @@ public class Vendor : IClose, IUpdate
     {
         Debug.Log(json);
         JsonData jsonData = JsonParser.ToObject(json);
-        if (jsonData.ContainsKey("msg"))
+        if (jsonData != null && jsonData.ContainsKey("msg"))
         {
             onToastHandle?.Invoke(jsonData["msg"].ToString());
         }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Framework;
 using System;
+using System.Globalization;
 
 namespace Config
 {
@@ -68,21 +69,19 @@ namespace Config
 
         public int GetInt(string key, int defaultValue = 0)
         {
-            int.TryParse(GetString(key), out defaultValue);
-            return defaultValue;
+            return int.TryParse(GetString(key), out int value) ? value : defaultValue;
         }
 
         public float GetFloat(string key, float defaultValue = 0f)
         {
-            float.TryParse(GetString(key), out defaultValue);
-            return defaultValue;
+            return float.TryParse(GetString(key), NumberStyles.Float, CultureInfo.InvariantCulture, out float value) ? value : defaultValue;
         }
 
         public void SetValue(string key, object value)
         {
-            // Stores value.ToString(), so GetInt and GetFloat parse it back from text; a null
-            // value throws.
-            _params[key] = value.ToString();
+            // Stores the value's text (numbers in the invariant culture), so GetInt and GetFloat
+            // parse it back; a null value throws.
+            _params[key] = value is IFormattable ? ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture) : value.ToString();
         }
     }
 }

@@ -220,7 +220,7 @@ namespace LanvaTec
             for (int i = 0, length = _keys.Count; i < length; i++)
             {
                 key = _keys[i];
-                _dict[key] = dataDict[key].ToString();
+                _dict[key] = dataDict[key]?.ToString();
             }
             return _dict;
         }

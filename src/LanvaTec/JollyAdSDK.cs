@@ -84,7 +84,7 @@ namespace LanvaTec
                 var result = new AdPlayResult();
 
                 // Only ad_error and ad_over mark the ad finished. Play, cooldown and music actions
-                // build a result but raise nothing.
+                // raise only OnAdPlayResult.
                 bool done = false;
 
                 if (extras != null)
@@ -145,9 +145,10 @@ namespace LanvaTec
                         result.result = AdResult.Others;
                         break;
                 }
+                OnAdPlayResult?.Invoke(result);
 
-                // Events need a live wrapper, and banners raise none. After ad_error, success
-                // stays false, so reward and full-video listeners receive false.
+                // The events below need a live wrapper, and banners raise none. After ad_error,
+                // success stays false, so reward and full-video listeners receive false.
                 if (done && Instance.Wrapper != null)
                 {
                     switch (result.type)

@@ -18,6 +18,7 @@ namespace LanvaTec.iOS
                 return;
             }
             Log.D("[SDK] iOS call::[installed]");
+            _installed = true;
         }
 
         public bool IsSdkInstalled()

@@ -21,7 +21,7 @@ namespace LanvaTec.iOS
                 return;
             }
             Log.D("[AD] iOS call::[installed]");
-            
+            _installed = true;
         }
 
         public void ShowAd(AdType type, string source = "")

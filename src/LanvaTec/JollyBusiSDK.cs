@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace LanvaTec
@@ -47,7 +48,7 @@ namespace LanvaTec
         {
             float money = 0.0f;
             // TryParse sets money to 0 on failure, so an empty or unparsable balance reads as 0.
-            float.TryParse(GetUserMoneyString(), out money);
+            float.TryParse(GetUserMoneyString(), NumberStyles.Float, CultureInfo.InvariantCulture, out money);
             return money;
         }
         public static string GetUserMoneyString()

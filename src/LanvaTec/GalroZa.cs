@@ -220,7 +220,7 @@ namespace LanvaTec
             for (int i = 0, length = _keys.Count; i < length; i++)
             {
                 key = _keys[i];
-                _dict[key] = dataDict[key].ToString();
+                _dict[key] = dataDict[key]?.ToString();
             }
             return _dict;
         }
@@ -339,7 +339,7 @@ namespace LanvaTec
         public static DateTime GetServerTime()
         {
             long t = GetServerTimeStamp();
-            return t > 0 ? TimeStampToDate(t) : DateTime.Now;
+            return t > 0 ? TimeStampToDate(t).ToLocalTime() : DateTime.Now;
         }
 
         /// <summary>

@@ -56,20 +56,22 @@ static class Program
         }
         EngineLoop.ApplicationQuit();          // OnApplicationQuit
         UnityEngine.Object.DestroyImmediate(system);
-        Settle();
+        Settle(20);
         return 0;
     }
 
     // A person's inputs come far apart compared with a file write: after each command and before the end, the
     // background work that the game started (thread-pool work such as its save) may finish, for at most 2 s.
-    static void Settle()
+    // Work still queued leaves every thread free, so the end waits until they are seen free on `idle` checks in a row.
+    static void Settle(int idle = 1)
     {
-        int max, free, ports;
+        int max, free, ports, seen = 0;
         ThreadPool.GetMaxThreads(out max, out ports);
         for (var until = DateTime.UtcNow.AddSeconds(2); DateTime.UtcNow < until; Thread.Sleep(5))
         {
             ThreadPool.GetAvailableThreads(out free, out ports);
-            if (free == max) return;
+            seen = free == max ? seen + 1 : 0;
+            if (seen >= idle) return;
         }
     }
 

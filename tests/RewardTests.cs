@@ -27,12 +27,13 @@ namespace Tests
         [Fact]
         public void FloatingEnvelopeHidesForItsCooldownAndCrabPays()
         {
-            var d = Dumps(PlayerRun.Run(Guide + "click btn_float_money_1\nwait 0.5\ndump\nwait 3\ndump\nwait 13\nclick crab\nwait 3.5\ndump\n"));
+            var d = Dumps(PlayerRun.Run(Guide + "click btn_float_money_1\nwait 0.5\ndump\nwait 3\ndump\nwait 13\nclick crab\nwait 3.5\ndump\nwait 23\ndump\n"));
             Assert.Contains("popup_money/txt_rewards: \"看视频辛苦啦\\n<#F4D405>获得翻倍奖励+0.3</color>\"", d[1]);
             Assert.DoesNotContain("btn_float_money_1 [button]", d[2]);
             Assert.Contains("moneys/money_2/btn_float_money_2 [button]", d[2]);
             Assert.Contains("txt_moneynum: \"0.55\"", d[3]);
             Assert.DoesNotContain("fx_crab/crab [button]", d[3]);
+            Assert.Contains("fx_crab/crab [button]", d[4]);                   // the next crab walks on past the last one's path end
         }
 
         [Fact]

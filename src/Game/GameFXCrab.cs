@@ -40,7 +40,8 @@ namespace Game
         }
 
         /// <summary>
-        /// Stops nothing itself. OnCrabRewardEvent stops the named coroutine before calling this.
+        /// Stops nothing itself. OnCrabRewardEvent stops the named coroutine and the path tween
+        /// before calling this.
         /// </summary>
         public void Show(float moveTime, float cooldownTime)
         {
@@ -82,6 +83,7 @@ namespace Game
         private void OnCrabRewardEvent(object obj, IEventArgs args)
         {
             StopCoroutine("OnCrabMoving");
+            _spinAnim.transform.DOKill();
             Show(_moveTime, _cooldownTime);
         }
     }

@@ -81,14 +81,16 @@ namespace Game
             _Vendor.GetUserMoney(GetUserMoney);
             _isBusiOpen = _Vendor.IsBusinessOpen;
 
-            // LoginTime holds the server's day-of-year, not a timestamp. A later day grants one
-            // bomb and one hammer, and zeroes the daily task counters.
-            if (_loginTime < _Vendor.ServerTimeDate.DayOfYear) {
+            // LoginTime holds the server's date as year * 1000 + day-of-year, not a timestamp. A
+            // later day grants one bomb and one hammer, and zeroes the daily task counters.
+            var date = _Vendor.ServerTimeDate;
+            var today = date.Year * 1000 + date.DayOfYear;
+            if (_loginTime < today) {
                 _bombNum++;
                 _hammerNum++;
                 ClearDailyActionNumbers();
             }
-            _loginTime = _Vendor.ServerTimeDate.DayOfYear;
+            _loginTime = today;
             _Vendor.SetToastCallback(OnToastEvent);
 
             // When the vendor disables withdrawal hints, all three withdrawal guides are switched

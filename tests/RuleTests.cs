@@ -12,7 +12,7 @@ using Xunit;
 // Rules the game's jobs rest on, called in-process (no player run).
 public class RuleTests : IDisposable
 {
-    readonly object[] saved = { GameSystem._TouchManager, GameSystem._PlayerManager, GameSystem._Vendor, GameSystem.TaskManager };
+    readonly object[] saved = { GameSystem._TouchManager, GameSystem._PlayerManager, GameSystem._Vendor, GameSystem.TaskManager, GameSystem._eventManager };
 
     public RuleTests()
     {
@@ -24,7 +24,7 @@ public class RuleTests : IDisposable
     public void Dispose()
     {
         GameSystem._TouchManager = (TouchManager)saved[0]; GameSystem._PlayerManager = (PlayerManager)saved[1];
-        GameSystem._Vendor = (Vendor)saved[2]; GameSystem.TaskManager = (TaskManager)saved[3];
+        GameSystem._Vendor = (Vendor)saved[2]; GameSystem.TaskManager = (TaskManager)saved[3]; GameSystem._eventManager = (EventManager)saved[4];
     }
 
     static Node N(int id, int fruit, float angle = 0) { return new Node(id, angle, fruit, 0) { FruitDatas = FruitConfig.Instance.GetFruitData(fruit) }; }
@@ -280,5 +280,50 @@ public class RuleTests : IDisposable
         Push("withdraw", "{'code':'2'}");
         Push("withdraw", "{'code':'0'}");
         Assert.Equal(new[] { "config 3", "bind True ok", "withdraw 2" }, log);
+    }
+
+    // The main screen built from the game's assets, loaded once as the start loads them.
+    static GameObject MainScreen()
+    {
+        if (GameSystem._resourceManager == null)
+        {
+            var res = new ResourceManager();
+            bool loaded = false;
+            res.StartPreLoadAsset(() => loaded = true);
+            while (!loaded) EngineLoop.Frame();
+            GameSystem._resourceManager = res;
+        }
+        GameSystem._eventManager = new EventManager();
+        GameSystem._PlayerManager = new PlayerManager();
+        return GameSystem._resourceManager.Clone("uipanel/uigamemain/uigamemain", "main");
+    }
+
+    [Fact]
+    public void PromptsCallTheCallerBackWhenTheyEnd()
+    {
+        var log = new List<string>();
+        var combo = MainScreen().transform.Find("title_combo").GetComponent<GamePromptTitleCombo>();
+        combo.Show("3", () => log.Add("combo"));
+        GameSystem._resourceManager.Clone("uipanel/uigamemain/prompt_toast", "toast").GetComponent<GamePromptToast>().Show("hi", 0, () => log.Add("toast"));
+        EngineLoop.RunFor(2.1f);
+        Assert.Equal(new[] { "combo", "toast" }, log);
+    }
+
+    [Fact]
+    public void DestroyedEnvelopesAndSkillButtonsHearNoMoreEvents()
+    {
+        var main = MainScreen();
+        EngineLoop.Frame();                                                 // the envelopes listen from Start
+        var envelope = main.transform.Find("root_top/moneys/money_1/btn_float_money_1").gameObject;
+        var bombs = main.transform.Find("bottom/bomb/bomb_num_bg/bomb_num").GetComponent<TMPro.TextMeshProUGUI>();
+        UnityEngine.Object.DestroyImmediate(main);
+        bombs.text = "gone";
+        GameSystem._RedEnvelopeManager = new RedEnvelopeManager { FloatRewardId = 1 };
+        GameSystem._TimeManager = new TimeManager();
+        GameSystem._Vendor = InitVendor();
+        GameSystem._eventManager.Trigger(this, new FloatRewardEventArgs());
+        GameSystem._eventManager.Trigger(this, new RefreshSkillNumEventArgs());
+        Assert.True(envelope.activeSelf);
+        Assert.Equal("gone", bombs.text);
     }
 }

@@ -22,6 +22,10 @@ namespace Game
 		{
 			Init();
 		}
+		void OnDestroy()
+		{
+			GameSystem._eventManager.RemoveListener<FloatRewardEventArgs>(OnFloatRewardEvent);
+		}
 		AnimationClip[] _acInfo;
 		/// <summary>
 		/// 初始化

@@ -43,6 +43,7 @@ namespace Game
 			// Native size is reapplied because each combo word sprite has its own width.
 			_enIcon.SetNativeSize();
 			_cnIcon.SetNativeSize();
+			OnComplete = callback;
 			Active = true;
 			_animatorHelper.SetTrigger("Open");
 		}

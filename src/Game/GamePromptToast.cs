@@ -27,7 +27,7 @@ namespace Game
 			var time = 1f;
 			_banner.transform.DOLocalMoveY(endY,time);
 			_banner.DOFade(1f, time);
-			_banner.DOFade(0f, time * 0.5f).SetDelay(time + time * 0.5f).OnStepComplete(() => { OnRelease(); });
+			_banner.DOFade(0f, time * 0.5f).SetDelay(time + time * 0.5f).OnStepComplete(() => { callback?.Invoke(); OnRelease(); });
 		}
 
 

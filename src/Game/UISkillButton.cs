@@ -25,6 +25,11 @@ namespace Game
             OnRefreshNum();
         }
 
+        private void OnDestroy()
+        {
+            GameSystem._eventManager.RemoveListener<RefreshSkillNumEventArgs>(OnRefreshNum);
+        }
+
         private void OnSkillTriggered()
         {
             GameController.GetInstace.OnUseSkill(id);

@@ -36,6 +36,7 @@ namespace Game
             Active = true;
             _blast.Active = false;
             transform.position = from;
+            StartCoroutine(StartTrails());
 
             _levelupImage.gameObject.SetActive(false);
             _item.gameObject.SetActive(true);

@@ -61,6 +61,7 @@ namespace Game
                 Sprite s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
                 target.sprite = s;
             }
+            wr.Dispose();
         }
 
         private static Material grayMaterial;

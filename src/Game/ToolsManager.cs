@@ -24,6 +24,7 @@ namespace Game
 			var targetPos = target.position;
 
 			var v1 = headPos - Vector3.Project(headPos, Point.forward);
+			tempPos -= Vector3.Project(tempPos, Point.forward);
 			targetPos -= Vector3.Project(targetPos, Point.forward);
 
 			var round1 = Vector3.Angle(v1, targetPos);

@@ -36,7 +36,7 @@ namespace Game
             Active = true;
             _blast.Active = false;
             transform.position = from;
-            StartCoroutine(StartTrails());
+            StartCoroutine("StartTrails");
 
             _levelupImage.gameObject.SetActive(false);
             _item.gameObject.SetActive(true);
@@ -86,6 +86,7 @@ namespace Game
 
         void StopTrials()
         {
+            StopCoroutine("StartTrails");
             foreach (var item in _shadows)
             {
                 OneTrailStop(item);

@@ -11,6 +11,7 @@ public class UITextMeshPro : TextMeshProUGUI
     long _currentNum;
     float _targetNumber;
     float _currentNumber;
+    Tweener _rollTween;
 
     public void RollNum(long currNum,long targetNum,float distant)
     {
@@ -18,8 +19,9 @@ public class UITextMeshPro : TextMeshProUGUI
         _targetNum = targetNum;
         this.text = _currentNum.ToString();
         // OnComplete writes the exact target, so the final text never stops at an intermediate
-        // value.
-        DOTween.To(() => _currentNum, x => _currentNum = x, _targetNum, distant)
+        // value. A roll still running on this label stops, so only the new one writes the text.
+        _rollTween?.Kill();
+        _rollTween = DOTween.To(() => _currentNum, x => _currentNum = x, _targetNum, distant)
             .OnUpdate(() => this.text = _currentNum.ToString())
             .OnComplete(() => this.text = _targetNum.ToString());
 
@@ -38,7 +40,8 @@ public class UITextMeshPro : TextMeshProUGUI
         // Only the update frames use F2. For example, 1.5 rolling to 3 shows "1.5", then values
         // like "1.73", and ends at "3".
         this.text = _currentNumber.ToString();
-        DOTween.To(() => _currentNumber, x => _currentNumber = x, _targetNumber, distant)
+        _rollTween?.Kill();
+        _rollTween = DOTween.To(() => _currentNumber, x => _currentNumber = x, _targetNumber, distant)
             .OnUpdate(() => this.text = _currentNumber.ToString("F2"))
             .OnComplete(() => this.text = _targetNumber.ToString());
     }

@@ -62,8 +62,8 @@ static class Program
 
     // A person's inputs come far apart compared with a file write: after each command and before the end, the
     // background work that the game started (thread-pool work such as its save) may finish, for at most 2 s.
-    // Work still queued leaves every thread free, so the end waits until they are seen free on `idle` checks in a row.
-    static void Settle(int idle = 1)
+    // Work still queued leaves every thread free, so they must be seen free on `idle` checks in a row (more at the end).
+    static void Settle(int idle = 2)
     {
         int max, free, ports, seen = 0;
         ThreadPool.GetMaxThreads(out max, out ports);

@@ -23,7 +23,7 @@ namespace Config
         /// </summary>
         private const string C_ACTIVITY_RULES_DEFAULT = "<size=55><#EE824D>提现失败原因包括：</color></size>\r\n1.游戏未绑定微信\r\n2.微信未绑定银行卡\r\n3.玩家所在地区，网络波动导致\r\n\r\n<size=55><#EE824D>提现失败解决方案：</color></size>\r\n1.绑定微信且实名认证，其次绑定银行卡\r\n2.尝试切换网络状态或次日进行登录提现";
 
-        private Dictionary<string, string> _defualtParams;
+        private Dictionary<string, string> _defaultParams;
         private Dictionary<string, string> _params;
 
         /// <summary>
@@ -34,11 +34,11 @@ namespace Config
 
         /// <summary>
         /// _params starts as a copy of the defaults, so SetValue can overwrite entries while
-        /// _defualtParams keeps the original values.
+        /// _defaultParams keeps the original values.
         /// </summary>
         public RemoteConfig()
         {
-            _defualtParams = new Dictionary<string, string>()
+            _defaultParams = new Dictionary<string, string>()
             {
                 { K_MERGE_BONUS_NUMBER, "5" },
                 { K_FORCE_BONUS_NUMBER, "4" },
@@ -47,8 +47,8 @@ namespace Config
                 { K_COMBO_BONUS_NUMBER, "0.01" },
             };
 
-            _params = new Dictionary<string, string>(_defualtParams.Count);
-            foreach (var item in _defualtParams)
+            _params = new Dictionary<string, string>(_defaultParams.Count);
+            foreach (var item in _defaultParams)
             {
                 _params[item.Key] = item.Value;
             }

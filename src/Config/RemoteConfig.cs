@@ -17,7 +17,7 @@ namespace Config
         /// <summary>
         /// 提现须知
         /// </summary>
-        private const string C_CASHOUT_INSTARUCTIONS_DEFAULT = "1、由于微信提现支付需实名制，非实名制用户账号无法支持提现，请务必将提现微信号\n进行实名认证\n2、单笔提现金额最低0.3元，最高2000元\n3、提现申请通常1~3个工作日审核到账，请您耐心等待，体谅一下客服妹子\n4、0.3元是新人专享福利，每个账号可享受一次\n5、如发现作弊、外挂等违规手段获取奖励，我们有权判定奖励无效\n6、完成提现金额相关条件，方可进行提现，各提现金额完整条件请查看用户协议第9条";
+        private const string C_CASHOUT_INSTRUCTIONS_DEFAULT = "1、由于微信提现支付需实名制，非实名制用户账号无法支持提现，请务必将提现微信号\n进行实名认证\n2、单笔提现金额最低0.3元，最高2000元\n3、提现申请通常1~3个工作日审核到账，请您耐心等待，体谅一下客服妹子\n4、0.3元是新人专享福利，每个账号可享受一次\n5、如发现作弊、外挂等违规手段获取奖励，我们有权判定奖励无效\n6、完成提现金额相关条件，方可进行提现，各提现金额完整条件请查看用户协议第9条";
         /// <summary>
         /// 提现规则说明
         /// </summary>
@@ -29,7 +29,7 @@ namespace Config
         /// <summary>
         /// Both texts are fixed constants and are not read from _params.
         /// </summary>
-        public static string CashoutInstructions { get { return C_CASHOUT_INSTARUCTIONS_DEFAULT; } }
+        public static string CashoutInstructions { get { return C_CASHOUT_INSTRUCTIONS_DEFAULT; } }
         public static string ActivityRules { get { return C_ACTIVITY_RULES_DEFAULT; } }
 
         /// <summary>

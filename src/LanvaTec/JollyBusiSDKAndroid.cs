@@ -15,7 +15,7 @@ namespace LanvaTec
         /// Must be the fully qualified Java class name. The class is looked up by this string at
         /// runtime, so a rename on the Java side is not caught at compile time.
         /// </summary>
-        const string JAVA_CLASSS_NAME = "com.xstone.android.xsbusi.XSBusiSdk";
+        const string JAVA_CLASS_NAME = "com.xstone.android.xsbusi.XSBusiSdk";
         /// <summary>
         /// Static, so it is shared by every instance. Only Install assigns it.
         /// </summary>
@@ -28,13 +28,13 @@ namespace LanvaTec
             if (_installed)
                 return;
             Log.D("--- JollyBusiSDKAndroid call::[Install]");
-            XSBusiSDK = new AndroidJavaClass(JAVA_CLASSS_NAME);
+            XSBusiSDK = new AndroidJavaClass(JAVA_CLASS_NAME);
             if (XSBusiSDK == null)
             {
-                Log.E("---_javaXSAdSdk is NULL: " + JAVA_CLASSS_NAME + " ");
+                Log.E("---_javaXSAdSdk is NULL: " + JAVA_CLASS_NAME + " ");
                 return;
             }
-            Log.D("---Found _javaXSAdSdk : " + JAVA_CLASSS_NAME + " ");
+            Log.D("---Found _javaXSAdSdk : " + JAVA_CLASS_NAME + " ");
             // Set last, so an early return above leaves every member on its fallback path.
             _installed = true;
         }

@@ -227,7 +227,7 @@ public class Vendor : IClose, IUpdate
                 OnGetTaskRedotData(jsonValue);
                 break;
             case "luckydraw_config":
-                OnGetLuckyrawData(jsonValue);
+                OnGetLuckyDrawData(jsonValue);
                 break;
         }
     }
@@ -591,7 +591,7 @@ public class Vendor : IClose, IUpdate
     /// <summary>
     /// A payload that does not parse keeps the handler for a later push.
     /// </summary>
-    private void OnGetLuckyrawData(string json)
+    private void OnGetLuckyDrawData(string json)
     {
         //解析
         var list = LuckydrawData.GetLuckydrawList(json);

@@ -884,7 +884,7 @@ public class Vendor : IClose, IUpdate
         GalroZa.OpenTermsUrl();
     }
 
-    public void OpenPrivactURL()
+    public void OpenPrivacyURL()
     {
         GalroZa.OpenPrivacyUrl();
     }

@@ -85,7 +85,7 @@ namespace Framework.UI
 
         void OnPrivacyEvent()
         {
-            Vendor.OpenPrivactURL();
+            Vendor.OpenPrivacyURL();
         }
 
         void OnSoundEvent()

@@ -547,7 +547,7 @@ namespace Framework.UI
         }
         void OnPrivacyEvent()
         {
-            Vendor.OpenPrivactURL();
+            Vendor.OpenPrivacyURL();
         }
         void OnAgreeEvent()
         {

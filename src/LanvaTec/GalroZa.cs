@@ -63,7 +63,7 @@ namespace LanvaTec
         /// <summary>
         /// 渠道方隐私协议地址
         /// </summary>
-        public const string XS_PRIVACT_URL = "http://cdn.partner.example/game/website/xiguaduiduipeng/pprivacy.html";
+        public const string XS_PRIVACY_URL = "http://cdn.partner.example/game/website/xiguaduiduipeng/pprivacy.html";
         /// <summary>
         /// 渠道方用户协议地址
         /// </summary>

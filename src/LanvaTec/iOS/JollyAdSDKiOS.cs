@@ -26,7 +26,7 @@ namespace LanvaTec.iOS
 
         public void ShowAd(AdType type, string source = "")
         {
-            // Ad types with no key mapping are dropped silently; the rest are only logged.
+            // ADTypeToKey gives every type a key, so every call is only logged.
             string adKey = JollyAdSDK.ADTypeToKey(type);
             if (string.IsNullOrEmpty(adKey))
             {

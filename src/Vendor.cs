@@ -266,8 +266,7 @@ public class Vendor : IClose, IUpdate
     /// </summary>
     public void GetRedPacketConfig(RedPacketType type)
     {
-        int sourceId = 0;
-        sourceId = GetSourceId(type);
+        int sourceId = GetSourceId(type);
         if (sourceId > 0)
         {
             JollyBusiSDK.GetRedPacketConfig(sourceId);

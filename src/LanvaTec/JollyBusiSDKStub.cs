@@ -26,8 +26,8 @@ namespace LanvaTec
         /// expects.
         /// </summary>
         const string JSON_TASK_CONFIG = "{\"code\":\"100\",\"data\":{\"achievementList\":[{\"alreadyAllNum\":0,\"amount\":\"0.6\",\"status\":1,\"tagNum\":15,\"taskId\":11,\"taskTag\":5},{\"alreadyAllNum\":0,\"amount\":\"0.6\",\"status\":1,\"tagNum\":4,\"taskId\":12,\"taskTag\":1},{\"alreadyAllNum\":0,\"amount\":\"0.6\",\"status\":0,\"tagNum\":5,\"taskId\":13,\"taskTag\":2},{\"alreadyAllNum\":0,\"amount\":\"0.6\",\"status\":2,\"tagNum\":3,\"taskId\":14,\"taskTag\":3},{\"alreadyAllNum\":0,\"amount\":\"1\",\"status\":0,\"tagNum\":3,\"taskId\":15,\"taskTag\":4}],\"taskList\":[{\"alreadyNum\":0,\"amount\":\"0.3\",\"status\":0,\"tagNum\":1,\"taskId\":1,\"taskTag\":1},{\"alreadyNum\":0,\"amount\":\"0.5\",\"status\":0,\"tagNum\":3,\"taskId\":2,\"taskTag\":2},{\"alreadyNum\":0,\"amount\":\"0.5\",\"status\":0,\"tagNum\":2,\"taskId\":3,\"taskTag\":3},{\"alreadyNum\":0,\"amount\":\"0.5\",\"status\":0,\"tagNum\":2,\"taskId\":4,\"taskTag\":4},{\"alreadyNum\":0,\"amount\":\"1\",\"status\":0,\"tagNum\":10,\"taskId\":5,\"taskTag\":5}]},\"msg\":\"请求失败后本地初始化任务列表\",\"timeStamp\":0}";
-        const string JSON_GUIDTEXT_WITHDRAW = "{\"phase\":1,\"firstValue\":\"66.5\",\"secondValue\":\"300\",\"showTime\":30,\"intervalTime\":90}";
-        const string JSON_GUIDTEXT_FRUIT = "{\"phase\":1,\"firstValue\":\"5\",\"secondValue\":\"0.3\",\"showTime\":30,\"intervalTime\":90}";
+        const string JSON_GUIDETEXT_WITHDRAW = "{\"phase\":1,\"firstValue\":\"66.5\",\"secondValue\":\"300\",\"showTime\":30,\"intervalTime\":90}";
+        const string JSON_GUIDETEXT_FRUIT = "{\"phase\":1,\"firstValue\":\"5\",\"secondValue\":\"0.3\",\"showTime\":30,\"intervalTime\":90}";
         const string JSON_WITHDRAW_RECORD = "{\"action\":\"withdraw_record\",\"jsonData\":\n{\"code\":\"0\",\"msg\": \"领取成功\",\"data\":\n[\n       { \"id\":1,\"amount\":\"0.3\",\"date\":\"2021-12-22 12:00:00\",\"status\":1,\"info\":\"\",\"msg\":\"\"},{ \"id\":2,\"amount\":\"0.5\",\"date\":\"2021-12-22 12:00:00\",\"status\":1,\"info\":\"\",\"msg\":\"\"} \n    ]\n}\n}    ";
 
         /// <summary>
@@ -177,11 +177,11 @@ namespace LanvaTec
         }
         public string GetGuideText()
         {
-            return JSON_GUIDTEXT_WITHDRAW;
+            return JSON_GUIDETEXT_WITHDRAW;
         }
         public string GetFruitTipText()
         {
-            return JSON_GUIDTEXT_FRUIT;
+            return JSON_GUIDETEXT_FRUIT;
         }
         public string GetStaticString(string key)
         {

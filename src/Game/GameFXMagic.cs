@@ -47,7 +47,7 @@ namespace Game
                 // On landing: hit callback, trails stopped, blast shown. The level-up image rises
                 // 50 units and fades over 1 s, then completion runs and the effect is released.
                 onHit?.Invoke();
-                StopTrials();
+                StopTrails();
                 _item.gameObject.SetActive(false);
                 _levelupImage.transform.localPosition = new Vector3(0, 0, 0);
                 _levelupImage.color = new Color(1, 1, 1, 1f);
@@ -84,7 +84,7 @@ namespace Game
             }
         }
 
-        void StopTrials()
+        void StopTrails()
         {
             StopCoroutine("StartTrails");
             foreach (var item in _shadows)
@@ -133,7 +133,7 @@ namespace Game
             _item.DOKill();
             _item.transform.DOKill();
             transform.DOKill();
-            StopTrials();
+            StopTrails();
             StopAllCoroutines();
         }
 

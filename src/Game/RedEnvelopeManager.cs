@@ -22,7 +22,7 @@ namespace Game
         private RedEnvelopeData _envelopeData;
         private bool isFinishMoneyAnim = true;
 
-        private int floatReawrdId = 0;
+        private int floatRewardId = 0;
         private bool isOpenComboPopup = true;    //是否开启合成提示
 
 
@@ -47,8 +47,8 @@ namespace Game
         public bool IsComboReceive { get; set; }
 
         public int FloatRewardId {
-            get { return floatReawrdId; }
-            set { floatReawrdId = value; }
+            get { return floatRewardId; }
+            set { floatRewardId = value; }
         }
 
 

@@ -16,9 +16,9 @@ namespace Game
         private int superNum = 0;
         private int comboPopupNum = 0;
         /// <summary>
-        /// First in, first out, despite the field name.
+        /// First in, first out.
         /// </summary>
-        private Queue<RedEnvelopeData> _stack = new Queue<RedEnvelopeData>();
+        private Queue<RedEnvelopeData> _queue = new Queue<RedEnvelopeData>();
         private RedEnvelopeData _envelopeData;
         private bool isFinishMoneyAnim = true;
 
@@ -85,7 +85,7 @@ namespace Game
                 case RedPacketType.Combine:
                     if (config.showRedUI) {
                         data.Type = RedEnvelopeType.ComboType;
-                        _stack.Enqueue(data);
+                        _queue.Enqueue(data);
                     } else {
                         // The loading overlay shown here is hidden when the reward result arrives.
                         XSingleton<GameController>.GetInstace.ShowFXLoading(LoadingType.LoadingType2);
@@ -95,14 +95,14 @@ namespace Game
                     break;
                 case RedPacketType.Lucky:
                     data.Type = RedEnvelopeType.SuperType;
-                    _stack.Enqueue(data);
+                    _queue.Enqueue(data);
                     break;
                 case RedPacketType.Target:
                     // Target packets are queued only once at least two red packets have been
                     // taken; otherwise the config is dropped.
                     if (Vendor.TotalRedpacketCount >= 2) {
                         data.Type = RedEnvelopeType.TargetType;
-                        _stack.Enqueue(data);
+                        _queue.Enqueue(data);
                     }
                     break;
                 case RedPacketType.Float: //浮窗红包通过回调实现
@@ -118,7 +118,7 @@ namespace Game
                     break;
                 case RedPacketType.New:
                     data.Type = RedEnvelopeType.NewType;
-                    _stack.Enqueue(data);
+                    _queue.Enqueue(data);
                     break;
             }
         }
@@ -286,7 +286,7 @@ namespace Game
             if (_envelopeData != null && _envelopeData.IsOpen) {
                 return;
             }
-            if (_stack.Count <= 0) {
+            if (_queue.Count <= 0) {
                 return;
             }
             // 道具界面是否打开
@@ -298,7 +298,7 @@ namespace Game
                 return;
             }
             // Only one packet is opened per frame; the rest stay queued in order.
-            _envelopeData = _stack.Dequeue();
+            _envelopeData = _queue.Dequeue();
             OpenUI();
         }
     }

@@ -25,14 +25,14 @@ namespace Game
 		public bool IsShowNpc=false;
 		private AnimatorHelper _targetAnimator;
 		private GameFXTargetFruit _fxTargetFruit;
-		private System.Action OnComplent;
+		private System.Action OnComplete;
 		private float _speed =1;
 		public void Show(PopupType type, AnimatorHelper target, Action callBack,float speed=1)
 		{
 			// Both targets are cleared so only the one passed in reacts to the frame events.
 			_targetAnimator = null;
 			_fxTargetFruit = null;
-			OnComplent = callBack;
+			OnComplete = callBack;
 			_targetAnimator = target;
 			_speed = speed;
 			Refresh(type);
@@ -41,7 +41,7 @@ namespace Game
 		{
 			_targetAnimator = null;
 			_fxTargetFruit = null;
-			OnComplent = callBack;
+			OnComplete = callBack;
 			_fxTargetFruit = target;
 			_speed = speed;
 			Refresh(type);
@@ -103,7 +103,7 @@ namespace Game
 			if (key == "End")
 			{
 				// Hide clears both targets, so the callback must run first.
-				OnComplent?.Invoke();
+				OnComplete?.Invoke();
 				Hide();
 			}
 			if (key=="Fly")

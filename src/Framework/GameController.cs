@@ -483,7 +483,7 @@ namespace Framework {
     /// 初始化游戏
     /// </summary>
     public void OnGameStart() {
-      PropsUseMan.ResetPropsNum();
+      PropsUseMan.ResetOpenPanelNum();
       SoundMan.PlayBgMusic(SoundType.Bgm.ToString().ToLower(), 1f, true);
       _poolBlast = GetPoolBlast();
       _poolMark = GetPoolMark();

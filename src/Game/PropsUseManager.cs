@@ -48,7 +48,7 @@ namespace Game
         /// <summary>
         /// 重置打开界面记录个数
         /// </summary>
-        public void ResetPropsNum() {
+        public void ResetOpenPanelNum() {
             _openPanelNum = 0;
         }
 

@@ -18,22 +18,22 @@ namespace Game
                 switch (type)
                 {
                     case SpritesType.CommonAtlas:
-                        _spriteAtlas.Add(type, GameSystem._resourceManager.LoadAsset<SpriteAtlas>("common/spriteatlas_common"));
+                        _spriteAtlas.Add(type, GameSystem._resourceManager.LoadAsset<SpriteAtlas>(Const.Spriteatlas_Common));
                         break;
                     case SpritesType.FruitAtlas:
-                        _spriteAtlas.Add(type, GameSystem._resourceManager.LoadAsset<SpriteAtlas>("common/spriteatlas_fruit"));
+                        _spriteAtlas.Add(type, GameSystem._resourceManager.LoadAsset<SpriteAtlas>(Const.Spriteatlas_Fruit));
                         break;
                     case SpritesType.ComboAtlas:
-                        _spriteAtlas.Add(type, GameSystem._resourceManager.LoadAsset<SpriteAtlas>("common/spriteatlas_combo"));
+                        _spriteAtlas.Add(type, GameSystem._resourceManager.LoadAsset<SpriteAtlas>(Const.Spriteatlas_Combo));
                         break;
                     case SpritesType.TaskAtlas:
-                        _spriteAtlas.Add(type, GameSystem._resourceManager.LoadAsset<SpriteAtlas>("uipanel/uitask/spriteatlas_task"));
+                        _spriteAtlas.Add(type, GameSystem._resourceManager.LoadAsset<SpriteAtlas>(Const.Spriteatlas_Task));
                         break;
                     case SpritesType.PopUpGuideAtlas:
-                        _spriteAtlas.Add(type, GameSystem._resourceManager.LoadAsset<SpriteAtlas>("uipanel/uipopuppanel/spriteatlas_guidepopup"));
+                        _spriteAtlas.Add(type, GameSystem._resourceManager.LoadAsset<SpriteAtlas>(Const.Spriteatlas_PopupGuide));
                         break;
                     case SpritesType.SettingAtlas:
-                        _spriteAtlas.Add(type, GameSystem._resourceManager.LoadAsset<SpriteAtlas>("uipanel/uisetting/spriteatlas_setting"));
+                        _spriteAtlas.Add(type, GameSystem._resourceManager.LoadAsset<SpriteAtlas>(Const.Spriteatlas_Setting));
                         break;
                 }
             }

@@ -52,7 +52,7 @@ namespace Game
 
             // The popup closes after a fixed 1.5s, not on an animation event. The money-effect
             // event fires only after it is hidden.
-            GameSystem._TimeManager.doOnce(1.5f, new Handler(PopupFinish));
+            GameSystem._TimeManager.doOnce(Const.PopupMoneyTime, new Handler(PopupFinish));
         }
 
         private void PopupFinish()

@@ -39,7 +39,7 @@ namespace Game
         {
             switch (id)
             {
-                case 1:
+                case (int)ItemType.Bomb:
                     if (IsBusiOpen)
                     {
                         _skillNumBg.SetActive(GameSystem._PlayerManager.BombNum > 0);
@@ -47,7 +47,7 @@ namespace Game
                     }
                     _skillNum.text = "x" + GameSystem._PlayerManager.BombNum.ToString();
                     break;
-                case 2:
+                case (int)ItemType.Hammer:
                     if (IsBusiOpen)
                     {
                         _skillNumBg.SetActive(GameSystem._PlayerManager.HammerNum > 0);

@@ -49,8 +49,8 @@ namespace Game
             txt_describe.text = GetDescribe(isTask);
             // Status 1 shows the received marker in place of the button. Any other status shows
             // the button.
-            receive_obj.SetActive(_taskConfig.status == 1);
-            btn_obj.SetActive(_taskConfig.status != 1);
+            receive_obj.SetActive(_taskConfig.status == TaskManager.TASK_HAS_CLAIMED);
+            btn_obj.SetActive(_taskConfig.status != TaskManager.TASK_HAS_CLAIMED);
             // isTask reads alreadyNum, otherwise alreadyAllNum. The same value feeds the text, the
             // fill and the button label.
             progress = isTask ? _taskConfig.alreadyNum : _taskConfig.alreadyAllNum;

@@ -287,13 +287,13 @@ namespace Game
             transform.SetSiblingIndex(1000);
             // Side offset of the jump: 60 units at IconScale 1, with dir -1 to the left and 1 to
             // the right.
-            var baseSale = 60 * IconScale;
+            var baseOffset = 60 * IconScale;
             var scale = 1.4f * IconScale * _fruit.transform.localScale.x;
             // Caps the scale so the icon width times the scale stays within 300: a 150 px icon
             // scales to at most 2.
             scale = Mathf.Min(scale, 300 / _fruitIcon.rectTransform.sizeDelta.x);
             var oldPos = _fruit.transform.localPosition; // 这个报错位置变换了
-            var scaleX = dir * baseSale;
+            var offsetX = dir * baseOffset;
 
             float time1 = 0.12f;
             float time2 = 0.12f;
@@ -301,9 +301,9 @@ namespace Game
             Debugger.Log("<color=orange>[2]OnMergeToOver -> Tween: " + gameObject.name + "</color>");
             // Three chained steps: out to the full offset, back to 20 % of it, then to 0. The
             // scale goes to scale, 0.8 × scale, then 0.2 × scale.
-            _fruit.transform.DOLocalMoveX(scaleX, time1).SetEase(Ease.OutSine).OnStepComplete(() =>
+            _fruit.transform.DOLocalMoveX(offsetX, time1).SetEase(Ease.OutSine).OnStepComplete(() =>
             {
-                _fruit.transform.DOLocalMoveX(scaleX * 0.2f, time2).SetEase(Ease.InSine).OnStepComplete(() =>
+                _fruit.transform.DOLocalMoveX(offsetX * 0.2f, time2).SetEase(Ease.InSine).OnStepComplete(() =>
                 {
                     _fruit.transform.DOLocalMoveX(0f, time3).OnStepComplete(() =>
                     {

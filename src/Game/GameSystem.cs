@@ -153,7 +153,7 @@ namespace Game
             _resourceManager.UnloadSceneAsync("Loading");
             _RedEnvelopeManager.InitBusiData();
             _PlayerManager.InitBusiData();
-            TaskManager.RefreashStatus();
+            TaskManager.RefreshStatus();
             _PropsUseManager.InitBusiData();
             // After a 0.3 second delay the main panel is pushed, then the popup panel over it, and
             // only then does the game start.

@@ -64,7 +64,7 @@ namespace Game
 			_withdrawProgressEnabled = false;
 			_hasRedDot = false;
 			BuildTaskData();
-			RefreashStatus();
+			RefreshStatus();
 		}
 
 		public override void OnClose() { }
@@ -199,7 +199,7 @@ namespace Game
 		/// <param name="num"></param>
 		public void OnAchievement(TaskTag type, int num = 1)
 		{
-			RefreashStatus();
+			RefreshStatus();
 		}
 
 		/// <summary>
@@ -209,7 +209,7 @@ namespace Game
 		/// <param name="num"></param>
 		public void OnTask(TaskTag type, int num = 1)
 		{
-			RefreashStatus();
+			RefreshStatus();
 		}
 
 		/// <summary>
@@ -290,7 +290,7 @@ namespace Game
 		/// <summary>
 		/// 计算最新的任务和成就的完成状态
 		/// </summary>
-		public void RefreashStatus()
+		public void RefreshStatus()
 		{
 			_hasRedDot = false;
 			var achievementList = _taskListData.achievementList;
@@ -364,7 +364,7 @@ namespace Game
 			var reward = TaskRewardData.GetLocalReward(data.rewardType, data.rewardNum);
 			_playerManager.SetLocalTaskClaimed(data.taskId, true); 
 			data.status = TaskManager.TASK_HAS_CLAIMED;
-			RefreashStatus();
+			RefreshStatus();
             callback?.Invoke(reward);
 		}
 	}

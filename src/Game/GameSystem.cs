@@ -148,7 +148,6 @@ namespace Game
         /// </summary>
         private void OnSceneLoadedCallback(System.Object sender, IEventArgs e)
         {
-            var eventArgs = (SceneLoadedEventArgs)e;
             Debugger.Log("结束加载");
             _resourceManager.UnloadSceneAsync("Loading");
             _RedEnvelopeManager.InitBusiData();

@@ -60,7 +60,7 @@ namespace Game
             }
         }
 
-        public float GetHight
+        public float Height
         {
             get
             {

@@ -364,7 +364,7 @@ namespace Framework.UI
             {
                 // Grows the scroll by the WeChat item height when that item is visible, using the
                 // current rect height as the base.
-                _scroll.sizeDelta = new Vector2(_scroll.rect.width, _scroll.rect.height + _task_weixin_item.GetHight);
+                _scroll.sizeDelta = new Vector2(_scroll.rect.width, _scroll.rect.height + _task_weixin_item.Height);
             }
         }
         void TaskIsOn(bool isOn)

@@ -115,10 +115,10 @@ namespace Game
 		/// </summary>
 		/// <param name="screenPos"></param>
 		/// <returns></returns>
-		private Vector2 MouseOnUIPos(Vector2 _inputPos)
+		private Vector2 MouseOnUIPos(Vector2 screenPos)
 		{
 			Vector2 res = Vector2.zero;
-			RectTransformUtility.ScreenPointToLocalPointInRectangle(UICanvas.transform as RectTransform, _inputPos, UICamera, out res);
+			RectTransformUtility.ScreenPointToLocalPointInRectangle(UICanvas.transform as RectTransform, screenPos, UICamera, out res);
 			return res;
 		}
 		public override void OnClose() { }

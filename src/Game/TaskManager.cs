@@ -237,7 +237,7 @@ namespace Game
 		/// <summary>
 		/// 获取每日任务的当前数量
 		/// </summary>
-		/// <param name="type"></param>
+		/// <param name="tag"></param>
 		/// <returns></returns>
 		public int GetDailyTaskCount(int tag)
 		{
@@ -257,7 +257,7 @@ namespace Game
 		/// <summary>
 		/// 获取成就的当前数量
 		/// </summary>
-		/// <param name="type"></param>
+		/// <param name="tag"></param>
 		/// <returns></returns>
 		public int GetAchievementCount(int tag)
 		{

@@ -38,8 +38,8 @@ namespace Game
 		/// <summary>
 		/// 判断点在不在线的向量
 		/// </summary>
-		/// <param name="target1"></param>
-		/// <param name="target2"></param>
+		/// <param name="dot"></param>
+		/// <param name="targetdot"></param>
 		/// <returns></returns>
 		public bool CrossAngle(Vector3 dot, Transform targetdot)
 		{

@@ -30,9 +30,7 @@ namespace Game
 			var round1 = Vector3.Angle(v1, targetPos);
 			var round2 = Vector3.Angle(tempPos , targetPos);
 
-			bool isCross = round1 <= round2;
-
-			return isCross;
+			return round1 <= round2;
 		}
 
 		/// <summary>

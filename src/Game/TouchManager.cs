@@ -16,27 +16,27 @@ namespace Game
 		public Canvas UICanvas;
 
 		//方向
-		private float rightfloat;
+		private float rightAngle;
 
 		//相对于Y轴的偏角
-		private float upfloat;
+		private float upAngle;
 
 		//UI的相机
 		public Camera UICamera;
 
-		public float RightFloat => rightfloat;
+		public float RightAngle => rightAngle;
 		public float EulerAngle => Point.transform.localEulerAngles.z;
 		public float Angle
 		{
 			get
 			{
-				if (rightfloat < 90f)
+				if (rightAngle < 90f)
 				{
-					return -upfloat;
+					return -upAngle;
 				}
 				else
 				{
-					return upfloat;
+					return upAngle;
 				}
 			}
 		}
@@ -82,15 +82,15 @@ namespace Game
 				LookAtPoint.anchoredPosition3D = MouseOnUIPos(Input.mousePosition);
 				var toLookVector = LookAtPoint.anchoredPosition3D - Point.anchoredPosition3D;
 
-				rightfloat = Vector3.Angle(toLookVector, Vector3.right);
-				upfloat = Vector3.Angle(toLookVector, Vector3.up);
-				if (rightfloat < 90f)
+				rightAngle = Vector3.Angle(toLookVector, Vector3.right);
+				upAngle = Vector3.Angle(toLookVector, Vector3.up);
+				if (rightAngle < 90f)
 				{
-					Point.transform.localEulerAngles = new Vector3(0, 0, -upfloat);
+					Point.transform.localEulerAngles = new Vector3(0, 0, -upAngle);
 				}
 				else
 				{
-					Point.transform.localEulerAngles = new Vector3(0, 0, upfloat);
+					Point.transform.localEulerAngles = new Vector3(0, 0, upAngle);
 				}
 			}
 

@@ -32,12 +32,12 @@ namespace Game
 		/// </summary>
 		public void Init()
 		{
-			SetSolidFrame();
+			SetStartFrame();
 		}
 		/// <summary>
 		/// 设置起始帧
 		/// </summary>
-		public void SetSolidFrame()
+		public void SetStartFrame()
 		{
 			if (_acInfo == null)
 			{

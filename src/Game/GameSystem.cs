@@ -148,12 +148,11 @@ namespace Game
         /// </summary>
         private void OnSceneLoadedCallback(System.Object sender, IEventArgs e)
         {
-            var eventArgs = (SceneLoadedEventArgs)e;
             Debugger.Log("结束加载");
             _resourceManager.UnloadSceneAsync("Loading");
             _RedEnvelopeManager.InitBusiData();
             _PlayerManager.InitBusiData();
-            TaskManager.RefreashStatus();
+            TaskManager.RefreshStatus();
             _PropsUseManager.InitBusiData();
             // After a 0.3 second delay the main panel is pushed, then the popup panel over it, and
             // only then does the game start.

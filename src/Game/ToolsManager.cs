@@ -30,16 +30,14 @@ namespace Game
 			var round1 = Vector3.Angle(v1, targetPos);
 			var round2 = Vector3.Angle(tempPos , targetPos);
 
-			bool isCross = round1 <= round2;
-
-			return isCross;
+			return round1 <= round2;
 		}
 
 		/// <summary>
 		/// 判断点在不在线的向量
 		/// </summary>
-		/// <param name="target1"></param>
-		/// <param name="target2"></param>
+		/// <param name="dot"></param>
+		/// <param name="targetdot"></param>
 		/// <returns></returns>
 		public bool CrossAngle(Vector3 dot, Transform targetdot)
 		{

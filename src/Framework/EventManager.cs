@@ -48,15 +48,15 @@ namespace Framework
         public void Trigger<T>(object sender) where T : IEventArgs
         {
             int eventId = typeof(T).GetHashCode();
-            HanleEvent(sender, eventId);
+            HandleEvent(sender, eventId);
         }
 
         public void Trigger(object sender, IEventArgs value)
         {
-            HanleEvent(sender, value);
+            HandleEvent(sender, value);
         }
 
-        private void HanleEvent(object sender, IEventArgs args)
+        private void HandleEvent(object sender, IEventArgs args)
         {
             if (args==null)
             {
@@ -72,7 +72,7 @@ namespace Framework
             }
         }
 
-        private void HanleEvent(object sender, int eventId)
+        private void HandleEvent(object sender, int eventId)
         {
             Action<object, IEventArgs> innerAction = null;
             bool result = _allActions.TryGetValue(eventId, out innerAction);

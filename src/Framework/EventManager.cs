@@ -65,8 +65,7 @@ namespace Framework
             
             Action<object, IEventArgs> innerAction = null;
             int eventId = args.Id;
-            bool result = _allActions.TryGetValue(eventId, out innerAction);
-            if (result && innerAction != null)
+            if (_allActions.TryGetValue(eventId, out innerAction) && innerAction != null)
             {
                 innerAction(sender, args);
             }
@@ -75,8 +74,7 @@ namespace Framework
         private void HandleEvent(object sender, int eventId)
         {
             Action<object, IEventArgs> innerAction = null;
-            bool result = _allActions.TryGetValue(eventId, out innerAction);
-            if (result && innerAction != null)
+            if (_allActions.TryGetValue(eventId, out innerAction) && innerAction != null)
             {
                 innerAction(sender, null);
             }

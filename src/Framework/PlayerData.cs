@@ -191,7 +191,7 @@ namespace Framework
             //true表示有数据 false表示无数据
             if (isUserData)
             {
-                if (StorageTool.FileExtsts(g_Instance.ToString()))
+                if (StorageTool.FileExists(g_Instance.ToString()))
                 {
                     StorageTool.LoadClassFromLocal<PlayerData>(ref g_Instance);
                     return;

@@ -21,7 +21,7 @@ namespace Framework
         #region 文件存储
 
         //判断文件是否存在
-        public static bool FileExtsts(string name)
+        public static bool FileExists(string name)
         {
             return File.Exists(cfg_BasePath + "/" + name + ".data");
         }

@@ -205,7 +205,7 @@ public class RuleTests : IDisposable
         public void StartPreLoadAsset(Action callBack) { }
         public void AddressToKeyAndName(string address, out string key, out string name) { key = name = ""; }
         public void UnloadAsset(string name, bool unload = false) { }
-        public T LoadExits<T>(string key, string name) where T : UnityEngine.Object { return null; }
+        public T LoadExisting<T>(string key, string name) where T : UnityEngine.Object { return null; }
         public AsyncOperation LoadSceneAsync(string sceneName, UnityEngine.SceneManagement.LoadSceneMode mode) { return null; }
         public AsyncOperation UnloadSceneAsync(string sceneName) { return null; }
         public void Clear() { }

@@ -14,11 +14,11 @@ namespace Framework
         T LoadResAsset<T>(string path) where T : UnityEngine.Object;
         void StartPreLoadAsset(Action callBack);
         /// <summary>
-        /// Splits an address into the key and name pair that LoadExits takes.
+        /// Splits an address into the key and name pair that LoadExisting takes.
         /// </summary>
         void AddressToKeyAndName(string address, out string key, out string name);
         void UnloadAsset(string name, bool unload = false);
-        T LoadExits<T>(string key, string name) where T : UnityEngine.Object;
+        T LoadExisting<T>(string key, string name) where T : UnityEngine.Object;
         /// <summary>
         /// The default mode is Additive, so the current scene stays loaded.
         /// </summary>

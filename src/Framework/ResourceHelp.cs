@@ -60,7 +60,7 @@ namespace Framework
             //获得名字
             name = address.Substring(startIndex, length);
         }
-        public T LoadExits<T>(string key, string name) where T : UnityEngine.Object
+        public T LoadExisting<T>(string key, string name) where T : UnityEngine.Object
         {
             if (_assetResourceMaps.ContainsKey(key))
             {
@@ -93,7 +93,7 @@ namespace Framework
         public T LoadAsset<T>(string path) where T : UnityEngine.Object
         {
             this.AddressToKeyAndName(path, out var key, out var name);
-            return this.LoadExits<T>(key, name);
+            return this.LoadExisting<T>(key, name);
         }
 
         public AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Additive)

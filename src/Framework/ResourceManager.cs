@@ -33,9 +33,9 @@ namespace Framework
             SetResourceHelper(new ResourceHelp());
         }
 
-        public void SetResourceHelper(IResourceHelp resourceHelpe)
+        public void SetResourceHelper(IResourceHelp resourceHelp)
         {
-            this._resourceHelp = resourceHelpe;
+            this._resourceHelp = resourceHelp;
         }
 
         #region --工具方法--

@@ -46,7 +46,7 @@ namespace Framework
 
         public GameObject Clone(string path, string name, Transform parent = null)
         {
-            return _resourceHelp?.Clone(path, name, parent) ?? null;
+            return _resourceHelp?.Clone(path, name, parent);
         }
 
         public T LoadAsset<T>(string path) where T : UnityEngine.Object

@@ -580,7 +580,7 @@ namespace Framework {
       Node head = _linkedList.Head;
       Node tail = _linkedList.Tail;
       if (null == head && null == tail) {
-        _faileHandler.isDestory = true;
+        _faileHandler.isDestroy = true;
         SoundMan.PlaySound(SoundType.Failure, 1f, false);
         UIMan.Push<UIFailure>(false);
       } else {

@@ -31,9 +31,9 @@ namespace Framework.Time
                 // pass. A handler removed here steps the index back, so the next one still runs.
                 TimerHandler timerHandler = _handlers[i];
                 //判断是否想要销毁 
-                if (timerHandler.isDestory)
+                if (timerHandler.isDestroy)
                 {
-                    // isDestory removes without calling; isClear calls once with args and then
+                    // isDestroy removes without calling; isClear calls once with args and then
                     // removes. Neither flag is set inside this class.
                     _handlers.Remove(timerHandler);
                     timerHandler.clear();
@@ -110,7 +110,7 @@ namespace Framework.Time
             timerHandler.deltaTimer = 0;
             timerHandler.intervalTimer = 0;
             timerHandler.isClear = false;
-            timerHandler.isDestory = false;
+            timerHandler.isDestroy = false;
             _handlers.Add(timerHandler);
             return timerHandler;
         }
@@ -128,7 +128,7 @@ namespace Framework.Time
             timerHandler.deltaTimer = 0;
             timerHandler.intervalTimer = 0;
             timerHandler.isClear = false;
-            timerHandler.isDestory = false;
+            timerHandler.isDestroy = false;
             _handlers.Add(timerHandler);
             return timerHandler;
         }
@@ -246,7 +246,7 @@ namespace Framework.Time
         //是否直接执行方法销毁
         public bool isClear;
         //是否想要销毁
-        public bool isDestory;
+        public bool isDestroy;
         // 当前时间
         public float deltaTimer;
         //间隔上次执行时间

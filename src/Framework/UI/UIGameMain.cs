@@ -262,7 +262,7 @@ namespace Framework.UI
 			EventMan.RemoveListener<CDRewardEventArgs>(OnCDRwardEvent);
 			EventMan.RemoveListener<OpenWithdrawalFingle>(OnWithdrawFingle);
 			if (_timerHandler != null)
-				_timerHandler.isDestory = true;
+				_timerHandler.isDestroy = true;
 		}
 
 		public override void OnInit()
@@ -613,7 +613,7 @@ namespace Framework.UI
 			// state changes, so the finger shows or hides only when the withdraw dot flips. A
 			// loop started before is ended, so one runs at a time.
 			if (_timerHandler != null)
-				_timerHandler.isDestory = true;
+				_timerHandler.isDestroy = true;
 			_timerHandler = TimeMan.doLoop(time, new Handler(() =>
 			{
 				if (GameCon.IsGuide) return;

@@ -33,7 +33,7 @@ namespace Framework {
     
     public Transform Point { get => _point; set => _point = value; }
     public Node TriggerNode { set => _triggerNode = value; }
-    public Transform SetTiggerItem { set => _tiggerItem = value; }
+    public Transform SetTriggerItem { set => _triggerItem = value; }
 
     public Transform TargetIcon { get => _targetIcon; set => _targetIcon = value; }
 
@@ -84,7 +84,7 @@ namespace Framework {
     bool _isFire;
 
     Dictionary<int, FruitItem> _fruitItems;
-    Transform _tiggerItem;
+    Transform _triggerItem;
 
     int _comboIndex;
     float _failureConditions;
@@ -211,7 +211,7 @@ namespace Framework {
     public bool FireDirection() {
       // The result is passed straight to Insert to choose which side of the hit fruit the new one
       // goes.
-      return _tiggerItem.localEulerAngles.z < _point.localEulerAngles.z;
+      return _triggerItem.localEulerAngles.z < _point.localEulerAngles.z;
     }
 
     /// <summary>

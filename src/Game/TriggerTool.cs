@@ -54,12 +54,12 @@ namespace Game
             if (_nodes.Count > 0)
             {
                 XSingleton<GameController>.GetInstace.TriggerNode = _nodes[_nodes.Count - 1].FruitNode;
-                XSingleton<GameController>.GetInstace.SetTiggerItem = _nodes[_nodes.Count - 1].transform;
+                XSingleton<GameController>.GetInstace.SetTriggerItem = _nodes[_nodes.Count - 1].transform;
             }
             else
             {
                 XSingleton<GameController>.GetInstace.TriggerNode = null;
-                XSingleton<GameController>.GetInstace.SetTiggerItem = null;
+                XSingleton<GameController>.GetInstace.SetTriggerItem = null;
             }
         }
     }

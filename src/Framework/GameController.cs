@@ -276,9 +276,9 @@ namespace Framework {
       _fruit.OnMergeUpgrade();
       // The indexer throws if the node has no registered item. The null test only covers an item
       // that was stored as null.
-      FruitItem meregItem = _fruitItems[node.ID];
-      if (meregItem != null) {
-        if (_fruitData.FruitID == meregItem.FruitData.FruitID) {
+      FruitItem mergeItem = _fruitItems[node.ID];
+      if (mergeItem != null) {
+        if (_fruitData.FruitID == mergeItem.FruitData.FruitID) {
           _fruit.OnBeforeUpgrade();
 
           RefreshCurNode();
@@ -286,15 +286,15 @@ namespace Framework {
         // The first merge of a shot sets the base score. Later merges add to _scores, which
         // FruitScore multiplies by the combo count.
         if (_comboIndex == 0) {
-          _firstScore = meregItem.FruitData.FruitScore;
+          _firstScore = mergeItem.FruitData.FruitScore;
         } else {
-          _scores += meregItem.FruitData.FruitScore;
+          _scores += mergeItem.FruitData.FruitScore;
         }
-        cdOverTime = meregItem.OnMergeToOver(dir, () => { });
-        GameSystem.instance.StartCoroutine(MergeOver(cdOverTime, meregItem, curNodeId));
+        cdOverTime = mergeItem.OnMergeToOver(dir, () => { });
+        GameSystem.instance.StartCoroutine(MergeOver(cdOverTime, mergeItem, curNodeId));
         // The item is destroyed and unregistered only after its rotation ends. The node leaves the
         // list at once, so neighbour checks stop seeing it straight away.
-        meregItem.FruitItemRotate(cdOverTime + 0.1f, () => {
+        mergeItem.FruitItemRotate(cdOverTime + 0.1f, () => {
           SubFruitRecord(node);
           Delete(node.ID);
           _fruitItems.Remove(node.ID);

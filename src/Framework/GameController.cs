@@ -308,18 +308,18 @@ namespace Framework {
     /// <summary>
     /// 合成完成
     /// </summary>
-    IEnumerator<WaitForSeconds> MergeOver(float time, FruitItem furit, int curNodeId) {
+    IEnumerator<WaitForSeconds> MergeOver(float time, FruitItem fruit, int curNodeId) {
       yield return new WaitForSeconds(time);
       Vector3 pos = _fruit.EndTransform.position;
       // 爆炸
-      ShowFXBlast(furit, pos);
+      ShowFXBlast(fruit, pos);
       // 打击感
-      ShowFXMark(furit, pos);
+      ShowFXMark(fruit, pos);
       // 逆波纹
-      ShowFXCircle(furit, pos);
+      ShowFXCircle(fruit, pos);
       // 天降甜瓜
-      if (furit.FruitData.FruitID == 9) {
-        ShowFXMelon(furit, pos);
+      if (fruit.FruitData.FruitID == 9) {
+        ShowFXMelon(fruit, pos);
       }
       // 数字连击
       if (_comboIndex > 0) {
@@ -327,7 +327,7 @@ namespace Framework {
       }
       // curNodeId is the id before the upgrade. When the absorbed fruit had that id, the current
       // fruit is redrawn with the upgraded data.
-      if (curNodeId == furit.FruitData.FruitID) {
+      if (curNodeId == fruit.FruitData.FruitID) {
         _fruit.InitWithData(_fruitData);
       }
       // 分数
@@ -407,12 +407,12 @@ namespace Framework {
     public void Delete(Node node) {
       if (node != null) {
         SubFruitRecord(node);
-        FruitItem furit = _fruitItems[node.ID];
-        Vector3 pos = furit.EndTransform.position;
-        ShowFXBlast(furit, pos);
-        ShowFXMark(furit, pos);
-        if (furit.FruitData.FruitID == 9) {
-          ShowFXMelon(furit, pos);
+        FruitItem fruit = _fruitItems[node.ID];
+        Vector3 pos = fruit.EndTransform.position;
+        ShowFXBlast(fruit, pos);
+        ShowFXMark(fruit, pos);
+        if (fruit.FruitData.FruitID == 9) {
+          ShowFXMelon(fruit, pos);
         }
         Delete(node.ID);
         _fruitItems.Remove(node.ID);

@@ -976,12 +976,12 @@ namespace Framework {
     public void PlayGuide() {
       TimeMan.doOnce(.2f, () => {
         PromptPopupPanel(PopupType.Guide, () => {
-          GameSystem.instance.StartCoroutine(CreatGuideFruit());
+          GameSystem.instance.StartCoroutine(CreateGuideFruit());
         });
       });
     }
 
-    IEnumerator<WaitForSeconds> CreatGuideFruit() {
+    IEnumerator<WaitForSeconds> CreateGuideFruit() {
       yield return new WaitForSeconds(.2f);
       // Items are keyed by _index counting from 1, while other code looks them up by node.ID. The
       // guide data IDs therefore need to run 1, 2, 3 in list order.

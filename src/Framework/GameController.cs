@@ -382,13 +382,13 @@ namespace Framework {
       // The landed fruit is placed flush against a neighbour, half of each width apart. Previous
       // at 30 with radian 10 and current radian 6 gives 30 + 3 + 5 = 38. With no previous
       // neighbour it goes on the other side of the next one.
-      Node _fruitNode = _currentNode.Previous;
-      if (_fruitNode != null) {
-        _currentNode.Angle = _fruitNode.Angle + _currentNode.FruitDatas.GetFruitRadian / 2 + _fruitNode.FruitDatas.GetFruitRadian / 2;
+      Node neighbour = _currentNode.Previous;
+      if (neighbour != null) {
+        _currentNode.Angle = neighbour.Angle + _currentNode.FruitDatas.GetFruitRadian / 2 + neighbour.FruitDatas.GetFruitRadian / 2;
       } else {
-        _fruitNode = _currentNode.Next;
-        if (_fruitNode != null) {
-          _currentNode.Angle = _fruitNode.Angle - _currentNode.FruitDatas.GetFruitRadian / 2 - _fruitNode.FruitDatas.GetFruitRadian / 2;
+        neighbour = _currentNode.Next;
+        if (neighbour != null) {
+          _currentNode.Angle = neighbour.Angle - _currentNode.FruitDatas.GetFruitRadian / 2 - neighbour.FruitDatas.GetFruitRadian / 2;
         }
       }
 

@@ -512,11 +512,11 @@ namespace Framework {
     /// 加载水果
     /// </summary>
     public void InitFruit() {
-      LinkedList List = PlayerMan.FruitList;
-      if (List.Head == null) return;
-      Node _node = List.Head;
-      while (_node != null) {
-        _currentNode = new Node(_node.ID, _node.Angle, _node.FruitID, _node.Radius);
+      LinkedList savedList = PlayerMan.FruitList;
+      if (savedList.Head == null) return;
+      Node savedNode = savedList.Head;
+      while (savedNode != null) {
+        _currentNode = new Node(savedNode.ID, savedNode.Angle, savedNode.FruitID, savedNode.Radius);
         _fruitItem = ResMan.Clone("uipanel/uigamemain/fruit_Item", "furit", _parent);
         _curFruit = _fruitItem.GetComponent<FruitItem>();
         _fruitData = FruitConfig.Instance.GetFruitData(_currentNode.FruitID);
@@ -524,12 +524,12 @@ namespace Framework {
         _currentNode.EndTransform = _curFruit.EndTransform;
         _curFruit.FruitNode = _currentNode;
         _curFruit.InitWithConfig(_fruitData);
-        if (_node.Previous == null) {
+        if (savedNode.Previous == null) {
           _linkedList.AddNode(_currentNode, null);
         } else {
           // This looks up the copy of the previous node that was made earlier. It works because
           // the walk goes from head to tail, so the previous node is always added first.
-          _linkedList.AddNode(_currentNode, _fruitItems.Values.FirstOrDefault(p => p.FruitNode.ID == _node.Previous.ID).FruitNode);
+          _linkedList.AddNode(_currentNode, _fruitItems.Values.FirstOrDefault(p => p.FruitNode.ID == savedNode.Previous.ID).FruitNode);
         }
         // _index ends at the highest stored ID. Create then increments it, so the next fired node
         // gets max + 1 and keys never repeat.
@@ -540,8 +540,8 @@ namespace Framework {
           _maxFruitId = _currentNode.FruitID;
         }
         AddFruitRecord(_currentNode);
-        _fruitItems.Add(_node.ID, _curFruit);
-        _node = _node.Next;
+        _fruitItems.Add(savedNode.ID, _curFruit);
+        savedNode = savedNode.Next;
       }
     }
     public void OnResetGame() {

@@ -212,7 +212,7 @@ namespace Framework.UI
 			EventMan.AddListener<HammerEventArgs>(OnHammerEvent);
 			EventMan.AddListener<WatermelonEventArgs>(OnWatermelonEvent);
 			EventMan.AddListener<GuideFinishEventArgs>(OnGuideFinishEvent);
-			EventMan.AddListener<CDRewardEventArgs>(OnCDRwardEvent);
+			EventMan.AddListener<CDRewardEventArgs>(OnCDRewardEvent);
 			EventMan.AddListener<OpenWithdrawalFingle>(OnWithdrawFingle);
 			#endregion
 
@@ -259,7 +259,7 @@ namespace Framework.UI
 			EventMan.RemoveListener<HammerEventArgs>(OnHammerEvent);
 			EventMan.RemoveListener<WatermelonEventArgs>(OnWatermelonEvent);
 			EventMan.RemoveListener<GuideFinishEventArgs>(OnGuideFinishEvent);
-			EventMan.RemoveListener<CDRewardEventArgs>(OnCDRwardEvent);
+			EventMan.RemoveListener<CDRewardEventArgs>(OnCDRewardEvent);
 			EventMan.RemoveListener<OpenWithdrawalFingle>(OnWithdrawFingle);
 			if (_timerHandler != null)
 				_timerHandler.isDestroy = true;
@@ -441,7 +441,7 @@ namespace Framework.UI
 			GameSystem._Vendor.GetRedPacketConfig(RedPacketType.CD);
 		}
 
-		private void OnCDRwardEvent(object obj, IEventArgs args)
+		private void OnCDRewardEvent(object obj, IEventArgs args)
 		{
 			_time_bg.gameObject.SetActive(true);
 			OnPlayRegularTime();

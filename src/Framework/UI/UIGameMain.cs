@@ -213,7 +213,7 @@ namespace Framework.UI
 			EventMan.AddListener<WatermelonEventArgs>(OnWatermelonEvent);
 			EventMan.AddListener<GuideFinishEventArgs>(OnGuideFinishEvent);
 			EventMan.AddListener<CDRewardEventArgs>(OnCDRewardEvent);
-			EventMan.AddListener<OpenWithdrawalFingle>(OnWithdrawFingle);
+			EventMan.AddListener<OpenWithdrawalFingle>(OnWithdrawFinger);
 			#endregion
 
 			if (Player.RegularTime > TimeMan.GetTimeStamp())
@@ -224,7 +224,7 @@ namespace Framework.UI
 			// The finger hint on the withdraw button needs both a positive balance and the guide
 			// flag. OnWithdrawMoneyEvent clears that flag.
 			if (Player.PlayerMoney > 0 && Player.IsWithdrawalBtnGuide)
-				OnWithdrawFingle(null, null);
+				OnWithdrawFinger(null, null);
 
 			// With business closed, all cash-related UI is hidden. The barrage, prompt and
 			// heartbeat loops also return early in that case.
@@ -260,7 +260,7 @@ namespace Framework.UI
 			EventMan.RemoveListener<WatermelonEventArgs>(OnWatermelonEvent);
 			EventMan.RemoveListener<GuideFinishEventArgs>(OnGuideFinishEvent);
 			EventMan.RemoveListener<CDRewardEventArgs>(OnCDRewardEvent);
-			EventMan.RemoveListener<OpenWithdrawalFingle>(OnWithdrawFingle);
+			EventMan.RemoveListener<OpenWithdrawalFingle>(OnWithdrawFinger);
 			if (_timerHandler != null)
 				_timerHandler.isDestroy = true;
 		}
@@ -586,7 +586,7 @@ namespace Framework.UI
 
 		}
 
-		private void OnWithdrawFingle(object obj, IEventArgs args)
+		private void OnWithdrawFinger(object obj, IEventArgs args)
 		{
 			GameCon.ShowFXFinger(_btn_money.transform.position, 0.65f);
 		}

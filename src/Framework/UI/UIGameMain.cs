@@ -141,7 +141,7 @@ namespace Framework.UI
 				_root_top.anchoredPosition = new Vector2(0, -ScreenFitter.SAFE_TOP_HEIGHT);
 			}
 
-			// Set before line 186 reads it, so the score label always starts hidden.
+			// Set before the score label below reads it, so the label always starts hidden.
 			_hideScoreLabel = true;
 
 			// TouchMan and GameController get their nodes before the touch listeners below are
@@ -179,7 +179,7 @@ namespace Framework.UI
 			_withdraw_redot.gameObject.SetActive(false);
 			_task_redot.gameObject.SetActive(false);
 			_luckydraw_redot.gameObject.SetActive(false);
-			// Same test as line 214: the countdown background shows only while the cooldown
+			// Same test as the countdown start below: the background shows only while the cooldown
 			// timestamp is still in the future.
 			_time_bg.gameObject.SetActive(Player.RegularTime > TimeMan.GetTimeStamp());
 			_watermelon.gameObject.SetActive(Player.WatermelonNum > 0);

@@ -699,8 +699,8 @@ namespace Framework.UI
 				d.transform.DOLocalMoveY(p.y + _dotGap, time).SetEase(Ease.Linear).SetLoops(10000);
 
 				// Scale grows 0.04 per dot: dot 0 is 1.0, dot 11 is 1.44.
-				float p2 = i * 0.04f + 1;
-				d.transform.DOScale(p2, time);
+				float scale = i * 0.04f + 1;
+				d.transform.DOScale(scale, time);
 			}
 		}
 

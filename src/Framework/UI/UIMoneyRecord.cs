@@ -14,7 +14,7 @@ namespace Framework.UI
         /// <summary>
         /// Running total of withdrawals with status 1; only ever added to in this class.
         /// </summary>
-        float moneyNume; //提现金额
+        float moneyNum; //提现金额
         public override void InitPrototy()
         {
             base.InitPrototy();
@@ -32,7 +32,7 @@ namespace Framework.UI
             Vendor.GetWithdrawRecord(OnWithdrawRecord);
 
             // "F" gives two decimals, e.g. 12.5 shows as "12.50元".
-            _txt_record.text = string.Format("历史总提现：<color=yellow>{0}元</color>", moneyNume.ToString("F"));
+            _txt_record.text = string.Format("历史总提现：<color=yellow>{0}元</color>", moneyNum.ToString("F"));
 
             Vendor.ShowInterstitial("Common");
 
@@ -47,10 +47,10 @@ namespace Framework.UI
 
                 // Only status 1 counts toward the total; amount is a string, and float.Parse
                 // throws on non-numeric text.
-                moneyNume += items[i].status == 1 ? float.Parse(items[i].amount) : 0;
+                moneyNum += items[i].status == 1 ? float.Parse(items[i].amount) : 0;
             }
 
-            _txt_record.text = string.Format("历史总提现：<color=yellow>{0}元</color>", moneyNume.ToString("F"));
+            _txt_record.text = string.Format("历史总提现：<color=yellow>{0}元</color>", moneyNum.ToString("F"));
         }
 
         void CreateItem(WithdrawRecodeItem item)

@@ -13,7 +13,7 @@ public class UITextMeshPro : TextMeshProUGUI
     float _currentNumber;
     Tweener _rollTween;
 
-    public void RollNum(long currNum,long targetNum,float distant)
+    public void RollNum(long currNum,long targetNum,float duration)
     {
         _currentNum = currNum;
         _targetNum = targetNum;
@@ -21,7 +21,7 @@ public class UITextMeshPro : TextMeshProUGUI
         // OnComplete writes the exact target, so the final text never stops at an intermediate
         // value. A roll still running on this label stops, so only the new one writes the text.
         _rollTween?.Kill();
-        _rollTween = DOTween.To(() => _currentNum, x => _currentNum = x, _targetNum, distant)
+        _rollTween = DOTween.To(() => _currentNum, x => _currentNum = x, _targetNum, duration)
             .OnUpdate(() => this.text = _currentNum.ToString())
             .OnComplete(() => this.text = _targetNum.ToString());
 
@@ -32,8 +32,8 @@ public class UITextMeshPro : TextMeshProUGUI
     /// </summary>
     /// <param name="currNum">当前数字</param>
     /// <param name="targetNum">目标数字</param>
-    /// <param name="distant">跳动总时间</param>
-    public void RollNum(float currNum, float targetNum, float distant)
+    /// <param name="duration">跳动总时间</param>
+    public void RollNum(float currNum, float targetNum, float duration)
     {
         _currentNumber = currNum;
         _targetNumber = targetNum;
@@ -41,7 +41,7 @@ public class UITextMeshPro : TextMeshProUGUI
         // like "1.73", and ends at "3".
         this.text = _currentNumber.ToString();
         _rollTween?.Kill();
-        _rollTween = DOTween.To(() => _currentNumber, x => _currentNumber = x, _targetNumber, distant)
+        _rollTween = DOTween.To(() => _currentNumber, x => _currentNumber = x, _targetNumber, duration)
             .OnUpdate(() => this.text = _currentNumber.ToString("F2"))
             .OnComplete(() => this.text = _targetNumber.ToString());
     }

@@ -318,7 +318,7 @@ namespace Framework {
       // 逆波纹
       ShowFXCircle(fruit, pos);
       // 天降甜瓜
-      if (fruit.FruitData.FruitID == 9) {
+      if (fruit.FruitData.FruitID == Const.HalfWatermelonID) {
         ShowFXMelon(fruit, pos);
       }
       // 数字连击
@@ -411,7 +411,7 @@ namespace Framework {
         Vector3 pos = fruit.EndTransform.position;
         ShowFXBlast(fruit, pos);
         ShowFXMark(fruit, pos);
-        if (fruit.FruitData.FruitID == 9) {
+        if (fruit.FruitData.FruitID == Const.HalfWatermelonID) {
           ShowFXMelon(fruit, pos);
         }
         Delete(node.ID);
@@ -610,7 +610,7 @@ namespace Framework {
       UIMan.Push<UISuccessPanel>(false, _fruit.Fruit.position, _fruitData, _point, _targetIcon.position);
       // A fruit with ID 10 is counted, taken off the ring, and merging resumes from a neighbour,
       // preferring the previous one.
-      if (_fruitData.FruitID == 10) {
+      if (_fruitData.FruitID == Const.WatermelonID) {
         PlayerMan.AddWatermelonNum(1);
         _Vendor.ReportWatermelon();
         PlayerMan.AddActionNumber(TaskTag.Melon, 1);
@@ -640,14 +640,14 @@ namespace Framework {
         // Once the target list is used up the target stays at 10. With 4 targets and index 3, 4 <=
         // 4 picks 10.
         if (_targetData.FruitIDs.Length <= _targetIndex + 1) {
-          _targetId = 10;
+          _targetId = Const.WatermelonID;
         } else {
           _targetIndex++;
           _targetId = _targetData.FruitIDs[_targetIndex];
         }
       } else {
         _targetId = targetId;
-        if (targetId == 10) {
+        if (targetId == Const.WatermelonID) {
           // An index past the end keeps every later advance at 10.
           _targetIndex = _targetData.FruitIDs.Length;
         } else {
@@ -694,7 +694,7 @@ namespace Framework {
       // The flag is cleared first so that the FinishState entered below runs the normal win and
       // loss checks instead of coming back here.
       IsGuide = false;
-      if (_fruitData.FruitID == 10) {
+      if (_fruitData.FruitID == Const.WatermelonID) {
         SubFruitRecord(_currentNode);
         Delete(_currentNode.ID);
         _fruitItems.Remove(_currentNode.ID);

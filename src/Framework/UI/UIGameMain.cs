@@ -304,7 +304,7 @@ namespace Framework.UI
 			_target_icon.gameObject.SetActive(true);
 			// FruitID 10 uses the "baoxiang" sprite from the common atlas at 176x152. Every other
 			// target uses its own fruit icon at 170x170.
-			if (e.TargetData.FruitID == 10)
+			if (e.TargetData.FruitID == Const.WatermelonID)
 			{
 				SpritesUtill.SetSprite(_target_icon, "baoxiang", SpritesType.CommonAtlas);
 				_target_icon.rectTransform.sizeDelta = _treasureSize;

@@ -152,7 +152,7 @@ namespace Framework {
       if (fruitId == 0) {
         // The random kind is capped by both the best fruit so far and 6, so a fired fruit never
         // goes beyond that range.
-        id = ToolsMan.GetRandomNumber(1, Mathf.Min(_maxFruitId, 6));
+        id = ToolsMan.GetRandomNumber(Const.MinFruitId, Mathf.Min(_maxFruitId, Const.MaxFruitId));
       }
       _defaultData = FruitConfig.Instance.GetFruitData(id);
       _curFruit.InitWithData(_defaultData);

@@ -1091,9 +1091,9 @@ namespace Framework {
       _skillIndex = 0;
       _skillNodes.Clear();
       PlayerMan.SubBombNum(1);
-      List<Node> items = new List<Node>(3);
+      List<Node> items = new List<Node>(Const.BombNumber);
       // With three or fewer fruits, all of them are hit.
-      if (3 >= _fruitItems.Count) {
+      if (Const.BombNumber >= _fruitItems.Count) {
         foreach (var item in _fruitItems) {
           items.Add(item.Value.FruitNode);
         }
@@ -1101,14 +1101,14 @@ namespace Framework {
         // The walk only takes a dictionary entry when its position equals randoms[addIndex]. The
         // returned indices therefore have to be ascending and distinct, or fewer than three nodes
         // are picked.
-        List<int> randoms = ToolsMan.GetRandomNumber(0, _fruitItems.Count, 3);
+        List<int> randoms = ToolsMan.GetRandomNumber(0, _fruitItems.Count, Const.BombNumber);
         int addIndex = 0;
         int curIndex = 0;
         foreach (var item in _fruitItems) {
           if (curIndex == randoms[addIndex]) {
             addIndex++;
             items.Add(item.Value.FruitNode);
-            if (addIndex >= 3) {
+            if (addIndex >= Const.BombNumber) {
               break;
             }
           }
@@ -1172,20 +1172,20 @@ namespace Framework {
       _skillNodes.Clear();
       PlayerMan.SubBombNum(1);
       PlayerMan.AddActionNumber(TaskTag.UseItem, 1);
-      List<Node> items = new List<Node>(3);
-      if (3 >= _fruitItems.Count) {
+      List<Node> items = new List<Node>(Const.BombNumber);
+      if (Const.BombNumber >= _fruitItems.Count) {
         foreach (var item in _fruitItems) {
           items.Add(item.Value.FruitNode);
         }
       } else {
-        List<int> randoms = ToolsMan.GetRandomNumber(0, _fruitItems.Count, 3);
+        List<int> randoms = ToolsMan.GetRandomNumber(0, _fruitItems.Count, Const.BombNumber);
         int addIndex = 0;
         int curIndex = 0;
         foreach (var item in _fruitItems) {
           if (curIndex == randoms[addIndex]) {
             addIndex++;
             items.Add(item.Value.FruitNode);
-            if (addIndex >= 3) {
+            if (addIndex >= Const.BombNumber) {
               break;
             }
           }

@@ -392,7 +392,7 @@ namespace Framework {
         }
       }
 
-      _fruit.FruitItemRotate(0.2f, () => Synthetic());
+      _fruit.FruitItemRotate(Const.RotateFruit, () => Synthetic());
     }
 
     /// <summary>

@@ -53,7 +53,7 @@ namespace Framework.UI
 
             _txt_rewards.text = describe;
             // Closes itself after 1.5 seconds.
-            TimeMan.doOnce(1.5f, new Handler(OnClose));
+            TimeMan.doOnce(Const.PopupMoneyTime, new Handler(OnClose));
         }
 
         public override void OnExit()

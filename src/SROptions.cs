@@ -61,7 +61,7 @@ public class SROptions : INotifyPropertyChanged
     public void ChangeFruit()
     {
         // Applies the id set in FruitID; editing the id alone changes nothing.
-        XSingleton<GameController>.GetInstace.ChangeFruit(_fruitId);
+        XSingleton<GameController>.GetInstance.ChangeFruit(_fruitId);
     }
 
 

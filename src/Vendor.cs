@@ -328,7 +328,7 @@ public class Vendor : IClose, IUpdate
             var errMsg = jsonData.msg;
             if (string.IsNullOrEmpty(errMsg))
                 errMsg = "网络错误，领取红包失败！";
-            XSingleton<GameController>.GetInstace.ShowPromptToast(errMsg, 0f);
+            XSingleton<GameController>.GetInstance.ShowPromptToast(errMsg, 0f);
             return;
         }
 

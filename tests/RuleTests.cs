@@ -117,7 +117,7 @@ public class RuleTests : IDisposable
     [Fact]
     public void PowerUpPicksAreDistinctAscendingAndBelowTheMaximum()
     {
-        Assert.Equal(new List<int> { 0, 1, 2 }, ToolsManager.GetInstace.GetRandomNumber(0, 3, 3));
+        Assert.Equal(new List<int> { 0, 1, 2 }, ToolsManager.GetInstance.GetRandomNumber(0, 3, 3));
     }
 
     [Fact]

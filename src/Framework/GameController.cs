@@ -21,7 +21,7 @@ namespace Framework {
     private SoundManager SoundMan { get => _SoundManager; }
     private TouchManager TouchMan { get => _TouchManager; }
     private UIManager UIMan { get => _uiManager; }
-    private ToolsManager ToolsMan { get => XSingleton<ToolsManager>.GetInstace; }
+    private ToolsManager ToolsMan { get => XSingleton<ToolsManager>.GetInstance; }
     private PlayerManager PlayerMan { get => _PlayerManager; }
     private PropsUseManager PropsUseMan { get => _PropsUseManager; }
     private RedEnvelopeManager RedEnvelopeMan { get => _RedEnvelopeManager; }
@@ -986,7 +986,7 @@ namespace Framework {
       // Items are keyed by _index counting from 1, while other code looks them up by node.ID. The
       // guide data IDs therefore need to run 1, 2, 3 in list order.
       _index = 1;
-      GuideNode data = XSingleton<GuideNodeAgent>.GetInstace._GuideNode;
+      GuideNode data = XSingleton<GuideNodeAgent>.GetInstance._GuideNode;
       foreach (var item in data.guideNodes) {
         _currentNode = new Node(item.ID, item.Angle, item.FruitID, item.Radius);
         _fruitItem = ResMan.Clone("uipanel/uigamemain/fruit_Item", "furit", _parent);

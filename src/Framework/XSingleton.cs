@@ -3,7 +3,7 @@ namespace Framework {
         private static readonly object syncRoot = new object();
         protected static T _instance;
 
-        public static T GetInstace {
+        public static T GetInstance {
             get {
                 if (_instance==null) {
                     lock (syncRoot) {

@@ -60,7 +60,7 @@ namespace Game
 			// Without network the claim stops here with a toast, and no config request is made.
 			if (!GameSystem._Vendor.NetworkEnabled)
 			{
-				XSingleton<Framework.GameController>.GetInstace.ShowPromptToast("网络错误，领取红包失败！", 0);
+				XSingleton<Framework.GameController>.GetInstance.ShowPromptToast("网络错误，领取红包失败！", 0);
 				return;
 			}
 			GameSystem._Vendor.OnClickIconTraceEvent(3);

@@ -19,7 +19,7 @@ namespace Game
 
         private RectTransform _moneyRect;
         private float curBalance => GameSystem._PlayerManager.PlayerMoney;
-        private float targetBalance => XSingleton<RemoteConfig>.GetInstace.GetInt("balance_bonus_number");
+        private float targetBalance => XSingleton<RemoteConfig>.GetInstance.GetInt("balance_bonus_number");
 
         private void Awake()
         {

@@ -97,8 +97,8 @@ namespace Game
             DontDestroyOnLoad(soundMgr);
             _SoundManager.SetSoundRoot = soundMgr;
             //配置读取
-            XSingleton<GuideNodeAgent>.GetInstace.Init();
-            XSingleton<GameController>.GetInstace.Init();
+            XSingleton<GuideNodeAgent>.GetInstance.Init();
+            XSingleton<GameController>.GetInstance.Init();
             //管理器初始化
             _RedEnvelopeManager.Init();
             LanvaTec.GalroZa.Init();
@@ -162,7 +162,7 @@ namespace Game
                 _uiManager.HideLoading();
                 _uiManager.Push<UIGameMain>();
                 _uiManager.Push<UIPopupPanel>();
-                XSingleton<GameController>.GetInstace.OnGameStart();
+                XSingleton<GameController>.GetInstance.OnGameStart();
             });
             
         }

@@ -132,11 +132,11 @@ namespace Game
 
             if (temp.Angle == Head.Angle)
             {
-                isSame = ToolsManager.GetInstace.CrossAngle(Head.EndTransform.position, NewNode.EndTransform);
+                isSame = ToolsManager.GetInstance.CrossAngle(Head.EndTransform.position, NewNode.EndTransform);
             }
             else
             {
-                isSame = ToolsManager.GetInstace.HeadAngle(Head.EndTransform, temp.EndTransform, NewNode.EndTransform);
+                isSame = ToolsManager.GetInstance.HeadAngle(Head.EndTransform, temp.EndTransform, NewNode.EndTransform);
             }
 
             if (isSame)

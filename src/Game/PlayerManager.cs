@@ -368,7 +368,7 @@ namespace Game
         }
 
         private void OnToastEvent(string value) {
-            XSingleton<GameController>.GetInstace.ShowPromptToast(value);
+            XSingleton<GameController>.GetInstance.ShowPromptToast(value);
         }
 
         /// <summary>
@@ -397,9 +397,9 @@ namespace Game
         /// game's score overwrites _score before storing.
         /// </summary>
         private void Save() {
-            _fruitList = XSingleton<GameController>.GetInstace._linkedList;
-            _targetFruit = XSingleton<GameController>.GetInstace.TargetFruit;
-            _score = XSingleton<GameController>.GetInstace.ScoreNum;
+            _fruitList = XSingleton<GameController>.GetInstance._linkedList;
+            _targetFruit = XSingleton<GameController>.GetInstance.TargetFruit;
+            _score = XSingleton<GameController>.GetInstance.ScoreNum;
 
             Player.IsGuide = _isGuide;
             Player.LoginTime = _loginTime;

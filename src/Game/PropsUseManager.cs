@@ -70,16 +70,16 @@ namespace Game
             if (_openPanelNum > 0) {
                 return;
             }
-            if (XSingleton<GameController>.GetInstace.IsGuide) {
+            if (XSingleton<GameController>.GetInstance.IsGuide) {
                 return;
             }
-            if (!XSingleton<GameController>.GetInstace.IsTouch) {
+            if (!XSingleton<GameController>.GetInstance.IsTouch) {
                 return;
             }
-            if (XSingleton<GameController>.GetInstace.FruitRecordNum() < _propsNum) {
+            if (XSingleton<GameController>.GetInstance.FruitRecordNum() < _propsNum) {
                 return;
             }
-            if (XSingleton<GameController>.GetInstace.IsSkill) {
+            if (XSingleton<GameController>.GetInstance.IsSkill) {
                 return;
             }
             // 默认配置为0

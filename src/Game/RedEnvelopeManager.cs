@@ -27,11 +27,11 @@ namespace Game
 
 
         private int MergeBonusNumber {
-            get { return RemoteConfig.GetInstace.GetInt("merge_bonus_number"); }
+            get { return RemoteConfig.GetInstance.GetInt("merge_bonus_number"); }
         }
 
         private int LuckyBonusNumber {
-            get { return RemoteConfig.GetInstace.GetInt("lucky_bonus_number"); }
+            get { return RemoteConfig.GetInstance.GetInt("lucky_bonus_number"); }
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace Game
                         _stack.Enqueue(data);
                     } else {
                         // The loading overlay shown here is hidden when the reward result arrives.
-                        XSingleton<GameController>.GetInstace.ShowFXLoading(LoadingType.LoadingType2);
+                        XSingleton<GameController>.GetInstance.ShowFXLoading(LoadingType.LoadingType2);
                         Vendor.Instance.GetRedPacketReward(config.configId);
                     }
 
@@ -125,7 +125,7 @@ namespace Game
 
         private void GetRedPacketReward(RedPacketRewardData data) {
             // Hidden for every result, because the Combine path may have shown it.
-            XSingleton<GameController>.GetInstace.HideFXLoading();
+            XSingleton<GameController>.GetInstance.HideFXLoading();
 
             switch (Vendor.Instance.GetSourceType(data.realSource)) {
                 case RedPacketType.Combine:
@@ -150,7 +150,7 @@ namespace Game
                                     return;
                                 }
                             }
-                            XSingleton<GameController>.GetInstace.ShowPopupMoney(PopupMoneyType.Common, (float)data.amount);
+                            XSingleton<GameController>.GetInstance.ShowPopupMoney(PopupMoneyType.Common, (float)data.amount);
                             GameSystem._PlayerManager.AddActionNumber(TaskTag.WatchRV, 1);
                         } else {
                             if (Vendor.Instance.GetSourceType(data.realSource) == RedPacketType.Combine) {
@@ -159,29 +159,29 @@ namespace Game
                                     return;
                                 }
                             }
-                            XSingleton<GameController>.GetInstace.ShowPopupMoney(PopupMoneyType.Ordinary, (float)data.amount);
+                            XSingleton<GameController>.GetInstance.ShowPopupMoney(PopupMoneyType.Ordinary, (float)data.amount);
                         }
                     } else {
-                        XSingleton<GameController>.GetInstace.ShowPromptToast(data.msg);
+                        XSingleton<GameController>.GetInstance.ShowPromptToast(data.msg);
                     }
                     break;
                 case RedPacketType.Target:
                 case RedPacketType.Lucky:
                     GameSystem._uiManager.Pop(true);
                     if (data.Success) {
-                        XSingleton<GameController>.GetInstace.ShowPopupMoney(PopupMoneyType.Common, (float)data.amount);
+                        XSingleton<GameController>.GetInstance.ShowPopupMoney(PopupMoneyType.Common, (float)data.amount);
                         GameSystem._PlayerManager.AddActionNumber(TaskTag.WatchRV, 1);
                     } else {
-                        XSingleton<GameController>.GetInstace.ShowPromptToast(data.msg);
+                        XSingleton<GameController>.GetInstance.ShowPromptToast(data.msg);
                     }
                     break;
                 case RedPacketType.Float:
                     if (data.Success) {
                         GameSystem._eventManager.Trigger<FloatRewardEventArgs>(this);
-                        XSingleton<GameController>.GetInstace.ShowPopupMoney(PopupMoneyType.Common, (float)data.amount);
+                        XSingleton<GameController>.GetInstance.ShowPopupMoney(PopupMoneyType.Common, (float)data.amount);
                         GameSystem._PlayerManager.AddActionNumber(TaskTag.WatchRV, 1);
                     } else {
-                        XSingleton<GameController>.GetInstace.ShowPromptToast(data.msg);
+                        XSingleton<GameController>.GetInstance.ShowPromptToast(data.msg);
                     }
                     break;
                 case RedPacketType.CD:
@@ -192,18 +192,18 @@ namespace Game
                         GameSystem._eventManager.Trigger<CDRewardEventArgs>(this);
                         GameSystem._PlayerManager.AddActionNumber(TaskTag.RedPacket, 1);
                         GameSystem._PlayerManager.AddActionNumber(TaskTag.WatchRV, 1);
-                        XSingleton<GameController>.GetInstace.ShowPopupMoney(PopupMoneyType.Common, (float)data.amount);
+                        XSingleton<GameController>.GetInstance.ShowPopupMoney(PopupMoneyType.Common, (float)data.amount);
                     } else {
-                        XSingleton<GameController>.GetInstace.ShowPromptToast(data.msg);
+                        XSingleton<GameController>.GetInstance.ShowPromptToast(data.msg);
                     }
                     break;
                 case RedPacketType.Crab:
                     if (data.Success) {
                         GameSystem._eventManager.Trigger<CrabRewardEventArgs>(this);
-                        XSingleton<GameController>.GetInstace.ShowPopupMoney(PopupMoneyType.Common, (float)data.amount);
+                        XSingleton<GameController>.GetInstance.ShowPopupMoney(PopupMoneyType.Common, (float)data.amount);
                         GameSystem._PlayerManager.AddActionNumber(TaskTag.WatchRV, 1);
                     } else {
-                        XSingleton<GameController>.GetInstace.ShowPromptToast(data.msg);
+                        XSingleton<GameController>.GetInstance.ShowPromptToast(data.msg);
                     }
                     break;
             }              
@@ -212,7 +212,7 @@ namespace Game
         private void RefreshCombo(object obj, IEventArgs args) {
             // During the guide or while business is closed, merges are not reported, so the
             // countdown keeps its value.
-            if (XSingleton<GameController>.GetInstace.IsGuide || !IsBusiOpen) {
+            if (XSingleton<GameController>.GetInstance.IsGuide || !IsBusiOpen) {
                 return;
             }
 
@@ -228,7 +228,7 @@ namespace Game
             isOpenComboPopup = false;
             if (GameSystem._PlayerManager.IsWithdrawalGuide) {
                 if (Vendor.TotalRedpacketCount < Vendor.FirstWithdraw) {
-                    XSingleton<GameController>.GetInstace.ShowPopupMoney(type, amount, Vendor.FirstWithdraw - Vendor.TotalRedpacketCount);
+                    XSingleton<GameController>.GetInstance.ShowPopupMoney(type, amount, Vendor.FirstWithdraw - Vendor.TotalRedpacketCount);
                     isOpenComboPopup = true;
                     // Uses up one of the remaining hint showings.
                     GameSystem._PlayerManager.IsWithdrawalGuide = false;
@@ -241,14 +241,14 @@ namespace Game
             }
         }
         private void RefreshTarget(object obj, IEventArgs args) {
-            if (XSingleton<GameController>.GetInstace.IsGuide || !IsBusiOpen) {
+            if (XSingleton<GameController>.GetInstance.IsGuide || !IsBusiOpen) {
                 return;
             }
             GameSystem._Vendor.GetRedPacketConfig(RedPacketType.Target);
         }
 
         private void RefreshSuper(object obj, IEventArgs args) {
-            if (XSingleton<GameController>.GetInstace.IsGuide || !IsBusiOpen) {
+            if (XSingleton<GameController>.GetInstance.IsGuide || !IsBusiOpen) {
                 return;
             }
         }
@@ -279,7 +279,7 @@ namespace Game
         }
 
         public void OnUpdate(float deltaTime) {
-            if (!XSingleton<GameController>.GetInstace.IsTouch) {
+            if (!XSingleton<GameController>.GetInstance.IsTouch) {
                 return;
             }
             // The next packet waits until the current one leaves the Open state.

@@ -57,7 +57,7 @@ namespace Game
 				}
 			}
 			
-			if (!GameController.GetInstace.IsTouch)
+			if (!GameController.GetInstance.IsTouch)
 			{
 				return;
 			}
@@ -102,9 +102,9 @@ namespace Game
 				{
 					isTouchDown = false;
 					GameSystem._eventManager.Trigger<TouchUpEventArgs>(this);
-					if (GameController.GetInstace.IsSkill)
+					if (GameController.GetInstance.IsSkill)
 					{
-						GameController.GetInstace.OnUseHammerEvent();
+						GameController.GetInstance.OnUseHammerEvent();
 					}
 				}
 			}

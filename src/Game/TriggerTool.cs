@@ -53,13 +53,13 @@ namespace Game
             // are set to null.
             if (_nodes.Count > 0)
             {
-                XSingleton<GameController>.GetInstace.TriggerNode = _nodes[_nodes.Count - 1].FruitNode;
-                XSingleton<GameController>.GetInstace.SetTriggerItem = _nodes[_nodes.Count - 1].transform;
+                XSingleton<GameController>.GetInstance.TriggerNode = _nodes[_nodes.Count - 1].FruitNode;
+                XSingleton<GameController>.GetInstance.SetTriggerItem = _nodes[_nodes.Count - 1].transform;
             }
             else
             {
-                XSingleton<GameController>.GetInstace.TriggerNode = null;
-                XSingleton<GameController>.GetInstace.SetTriggerItem = null;
+                XSingleton<GameController>.GetInstance.TriggerNode = null;
+                XSingleton<GameController>.GetInstance.SetTriggerItem = null;
             }
         }
     }

@@ -34,7 +34,7 @@ namespace Game
         {
             _callBack = callBack;
             _index = 0;
-            _list = ToolsManager.GetInstace.GetRandomNumber(0, _barrages.Length, ToolsManager.GetInstace.GetRandomNumber(2, 5));
+            _list = ToolsManager.GetInstance.GetRandomNumber(0, _barrages.Length, ToolsManager.GetInstance.GetRandomNumber(2, 5));
             _barrage.DOFade(1, 0.3f).OnComplete(Move);
         }
 

@@ -32,7 +32,7 @@ namespace Game
 
         private void OnSkillTriggered()
         {
-            GameController.GetInstace.OnUseSkill(id);
+            GameController.GetInstance.OnUseSkill(id);
         }
 
         private void OnRefreshNum(object obj = null, IEventArgs args = null)

@@ -74,7 +74,7 @@ namespace Game
                 {
                     if (isCheating)
                     {
-                        GameController.GetInstace.ShowPromptToast("未满足相关条件，不予进行提现");
+                        GameController.GetInstance.ShowPromptToast("未满足相关条件，不予进行提现");
                         return;
                     }
                     if (isCanWithdraw)
@@ -85,11 +85,11 @@ namespace Game
                     {
                         if (_item.type == 1)
                         {
-                            GameController.GetInstace.ShowPromptToast($"再领取{Vendor.FirstWithdraw - Vendor.TotalRedpacketCount}次红包即可提现");
+                            GameController.GetInstance.ShowPromptToast($"再领取{Vendor.FirstWithdraw - Vendor.TotalRedpacketCount}次红包即可提现");
                         }
                         else
                         {
-                            GameController.GetInstace.ShowPromptToast("还未满足提现条件,再接再厉!");
+                            GameController.GetInstance.ShowPromptToast("还未满足提现条件,再接再厉!");
                         }
                     }
                 }

@@ -151,7 +151,7 @@ namespace Framework.UI
 			TouchMan.UICamera = UIMan.uiCamera;
 			TouchMan.UICanvas = UIMan.uiCanvas;
 
-			_gameController = XSingleton<GameController>.GetInstace;
+			_gameController = XSingleton<GameController>.GetInstance;
 			_gameController.SetItemParent = _Items;
 			_gameController.Point = _point;
 			_gameController.FXBotNode = _fxbot;
@@ -294,7 +294,7 @@ namespace Framework.UI
 			if (GameCon.IsSkill) return;
 
 
-			GameController.GetInstace.SetState(Game.GameState.FireState);
+			GameController.GetInstance.SetState(Game.GameState.FireState);
 		}
 
 		private void OnCompleteTarget(object obj, IEventArgs args)

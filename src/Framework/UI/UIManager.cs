@@ -85,7 +85,7 @@ namespace Framework.UI
 
         public void Toast(string value, float y = 0)
         {
-            XSingleton<GameController>.GetInstace.ShowPromptToast(value, y);
+            XSingleton<GameController>.GetInstance.ShowPromptToast(value, y);
         }
 
         public void HideLoading()

@@ -70,7 +70,7 @@ namespace Framework.UI
             _magic_fruit.transform.localPosition = Vector3.up * skillPosY;
 
             // Read on every enter, so the target fruit uses the current controller's icon.
-            _target_fruit.target = GameController.GetInstace.TargetIcon;
+            _target_fruit.target = GameController.GetInstance.TargetIcon;
 
 
 

@@ -691,7 +691,7 @@ namespace Framework.UI
                 {
                     UIMan.Push<UIMoneySuccess>(false);
                     Player.UpdateUserMoney();
-                    XSingleton<GameController>.GetInstace.ShowPromptToast("您已成功提现!");
+                    XSingleton<GameController>.GetInstance.ShowPromptToast("您已成功提现!");
                 }
                 // This is checked apart from Success, so a failed claim can still trigger a
                 // reload, and a success without refresh keeps the old list.

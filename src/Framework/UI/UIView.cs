@@ -58,12 +58,12 @@ namespace Framework.UI
         /// <summary>
         /// 工具管理
         /// </summary>
-        protected ToolsManager ToolsMan = ToolsManager.GetInstace;
+        protected ToolsManager ToolsMan = ToolsManager.GetInstance;
 
         /// <summary>
         /// 游戏管理
         /// </summary>
-        protected GameController GameCon = GameController.GetInstace;
+        protected GameController GameCon = GameController.GetInstance;
 
         /// <summary>
         /// 玩家管理

@@ -21,7 +21,7 @@ namespace Framework {
     private SoundManager SoundMan { get => _SoundManager; }
     private TouchManager TouchMan { get => _TouchManager; }
     private UIManager UIMan { get => _uiManager; }
-    private ToolsManager ToolsMan { get => XSingleton<ToolsManager>.GetInstace; }
+    private ToolsManager ToolsMan { get => XSingleton<ToolsManager>.GetInstance; }
     private PlayerManager PlayerMan { get => _PlayerManager; }
     private PropsUseManager PropsUseMan { get => _PropsUseManager; }
     private RedEnvelopeManager RedEnvelopeMan { get => _RedEnvelopeManager; }
@@ -33,7 +33,7 @@ namespace Framework {
     
     public Transform Point { get => _point; set => _point = value; }
     public Node TriggerNode { set => _triggerNode = value; }
-    public Transform SetTiggerItem { set => _tiggerItem = value; }
+    public Transform SetTriggerItem { set => _triggerItem = value; }
 
     public Transform TargetIcon { get => _targetIcon; set => _targetIcon = value; }
 
@@ -84,7 +84,7 @@ namespace Framework {
     bool _isFire;
 
     Dictionary<int, FruitItem> _fruitItems;
-    Transform _tiggerItem;
+    Transform _triggerItem;
 
     int _comboIndex;
     float _failureConditions;
@@ -152,7 +152,7 @@ namespace Framework {
       if (fruitId == 0) {
         // The random kind is capped by both the best fruit so far and 6, so a fired fruit never
         // goes beyond that range.
-        id = ToolsMan.GetRandomNumber(1, Mathf.Min(_maxFruitId, 6));
+        id = ToolsMan.GetRandomNumber(Const.MinFruitId, Mathf.Min(_maxFruitId, Const.MaxFruitId));
       }
       _defaultData = FruitConfig.Instance.GetFruitData(id);
       _curFruit.InitWithData(_defaultData);
@@ -211,7 +211,7 @@ namespace Framework {
     public bool FireDirection() {
       // The result is passed straight to Insert to choose which side of the hit fruit the new one
       // goes.
-      return _tiggerItem.localEulerAngles.z < _point.localEulerAngles.z;
+      return _triggerItem.localEulerAngles.z < _point.localEulerAngles.z;
     }
 
     /// <summary>
@@ -276,9 +276,9 @@ namespace Framework {
       _fruit.OnMergeUpgrade();
       // The indexer throws if the node has no registered item. The null test only covers an item
       // that was stored as null.
-      FruitItem meregItem = _fruitItems[node.ID];
-      if (meregItem != null) {
-        if (_fruitData.FruitID == meregItem.FruitData.FruitID) {
+      FruitItem mergeItem = _fruitItems[node.ID];
+      if (mergeItem != null) {
+        if (_fruitData.FruitID == mergeItem.FruitData.FruitID) {
           _fruit.OnBeforeUpgrade();
 
           RefreshCurNode();
@@ -286,15 +286,15 @@ namespace Framework {
         // The first merge of a shot sets the base score. Later merges add to _scores, which
         // FruitScore multiplies by the combo count.
         if (_comboIndex == 0) {
-          _firstScore = meregItem.FruitData.FruitScore;
+          _firstScore = mergeItem.FruitData.FruitScore;
         } else {
-          _scores += meregItem.FruitData.FruitScore;
+          _scores += mergeItem.FruitData.FruitScore;
         }
-        cdOverTime = meregItem.OnMergeToOver(dir, () => { });
-        GameSystem.instance.StartCoroutine(MergeOver(cdOverTime, meregItem, curNodeId));
+        cdOverTime = mergeItem.OnMergeToOver(dir, () => { });
+        GameSystem.instance.StartCoroutine(MergeOver(cdOverTime, mergeItem, curNodeId));
         // The item is destroyed and unregistered only after its rotation ends. The node leaves the
         // list at once, so neighbour checks stop seeing it straight away.
-        meregItem.FruitItemRotate(cdOverTime + 0.1f, () => {
+        mergeItem.FruitItemRotate(cdOverTime + 0.1f, () => {
           SubFruitRecord(node);
           Delete(node.ID);
           _fruitItems.Remove(node.ID);
@@ -308,18 +308,18 @@ namespace Framework {
     /// <summary>
     /// 合成完成
     /// </summary>
-    IEnumerator<WaitForSeconds> MergeOver(float time, FruitItem furit, int curNodeId) {
+    IEnumerator<WaitForSeconds> MergeOver(float time, FruitItem fruit, int curNodeId) {
       yield return new WaitForSeconds(time);
       Vector3 pos = _fruit.EndTransform.position;
       // 爆炸
-      ShowFXBlast(furit, pos);
+      ShowFXBlast(fruit, pos);
       // 打击感
-      ShowFXMark(furit, pos);
+      ShowFXMark(fruit, pos);
       // 逆波纹
-      ShowFXCircle(furit, pos);
+      ShowFXCircle(fruit, pos);
       // 天降甜瓜
-      if (furit.FruitData.FruitID == 9) {
-        ShowFXMelon(furit, pos);
+      if (fruit.FruitData.FruitID == Const.HalfWatermelonID) {
+        ShowFXMelon(fruit, pos);
       }
       // 数字连击
       if (_comboIndex > 0) {
@@ -327,7 +327,7 @@ namespace Framework {
       }
       // curNodeId is the id before the upgrade. When the absorbed fruit had that id, the current
       // fruit is redrawn with the upgraded data.
-      if (curNodeId == furit.FruitData.FruitID) {
+      if (curNodeId == fruit.FruitData.FruitID) {
         _fruit.InitWithData(_fruitData);
       }
       // 分数
@@ -382,17 +382,17 @@ namespace Framework {
       // The landed fruit is placed flush against a neighbour, half of each width apart. Previous
       // at 30 with radian 10 and current radian 6 gives 30 + 3 + 5 = 38. With no previous
       // neighbour it goes on the other side of the next one.
-      Node _fruitNode = _currentNode.Previous;
-      if (_fruitNode != null) {
-        _currentNode.Angle = _fruitNode.Angle + _currentNode.FruitDatas.GetFruitRadian / 2 + _fruitNode.FruitDatas.GetFruitRadian / 2;
+      Node neighbour = _currentNode.Previous;
+      if (neighbour != null) {
+        _currentNode.Angle = neighbour.Angle + _currentNode.FruitDatas.GetFruitRadian / 2 + neighbour.FruitDatas.GetFruitRadian / 2;
       } else {
-        _fruitNode = _currentNode.Next;
-        if (_fruitNode != null) {
-          _currentNode.Angle = _fruitNode.Angle - _currentNode.FruitDatas.GetFruitRadian / 2 - _fruitNode.FruitDatas.GetFruitRadian / 2;
+        neighbour = _currentNode.Next;
+        if (neighbour != null) {
+          _currentNode.Angle = neighbour.Angle - _currentNode.FruitDatas.GetFruitRadian / 2 - neighbour.FruitDatas.GetFruitRadian / 2;
         }
       }
 
-      _fruit.FruitItemRotate(0.2f, () => Synthetic());
+      _fruit.FruitItemRotate(Const.RotateFruit, () => Synthetic());
     }
 
     /// <summary>
@@ -407,12 +407,12 @@ namespace Framework {
     public void Delete(Node node) {
       if (node != null) {
         SubFruitRecord(node);
-        FruitItem furit = _fruitItems[node.ID];
-        Vector3 pos = furit.EndTransform.position;
-        ShowFXBlast(furit, pos);
-        ShowFXMark(furit, pos);
-        if (furit.FruitData.FruitID == 9) {
-          ShowFXMelon(furit, pos);
+        FruitItem fruit = _fruitItems[node.ID];
+        Vector3 pos = fruit.EndTransform.position;
+        ShowFXBlast(fruit, pos);
+        ShowFXMark(fruit, pos);
+        if (fruit.FruitData.FruitID == Const.HalfWatermelonID) {
+          ShowFXMelon(fruit, pos);
         }
         Delete(node.ID);
         _fruitItems.Remove(node.ID);
@@ -512,11 +512,11 @@ namespace Framework {
     /// 加载水果
     /// </summary>
     public void InitFruit() {
-      LinkedList List = PlayerMan.FruitList;
-      if (List.Head == null) return;
-      Node _node = List.Head;
-      while (_node != null) {
-        _currentNode = new Node(_node.ID, _node.Angle, _node.FruitID, _node.Radius);
+      LinkedList savedList = PlayerMan.FruitList;
+      if (savedList.Head == null) return;
+      Node savedNode = savedList.Head;
+      while (savedNode != null) {
+        _currentNode = new Node(savedNode.ID, savedNode.Angle, savedNode.FruitID, savedNode.Radius);
         _fruitItem = ResMan.Clone("uipanel/uigamemain/fruit_Item", "furit", _parent);
         _curFruit = _fruitItem.GetComponent<FruitItem>();
         _fruitData = FruitConfig.Instance.GetFruitData(_currentNode.FruitID);
@@ -524,12 +524,12 @@ namespace Framework {
         _currentNode.EndTransform = _curFruit.EndTransform;
         _curFruit.FruitNode = _currentNode;
         _curFruit.InitWithConfig(_fruitData);
-        if (_node.Previous == null) {
+        if (savedNode.Previous == null) {
           _linkedList.AddNode(_currentNode, null);
         } else {
           // This looks up the copy of the previous node that was made earlier. It works because
           // the walk goes from head to tail, so the previous node is always added first.
-          _linkedList.AddNode(_currentNode, _fruitItems.Values.FirstOrDefault(p => p.FruitNode.ID == _node.Previous.ID).FruitNode);
+          _linkedList.AddNode(_currentNode, _fruitItems.Values.FirstOrDefault(p => p.FruitNode.ID == savedNode.Previous.ID).FruitNode);
         }
         // _index ends at the highest stored ID. Create then increments it, so the next fired node
         // gets max + 1 and keys never repeat.
@@ -540,8 +540,8 @@ namespace Framework {
           _maxFruitId = _currentNode.FruitID;
         }
         AddFruitRecord(_currentNode);
-        _fruitItems.Add(_node.ID, _curFruit);
-        _node = _node.Next;
+        _fruitItems.Add(savedNode.ID, _curFruit);
+        savedNode = savedNode.Next;
       }
     }
     public void OnResetGame() {
@@ -580,7 +580,7 @@ namespace Framework {
       Node head = _linkedList.Head;
       Node tail = _linkedList.Tail;
       if (null == head && null == tail) {
-        _faileHandler.isDestory = true;
+        _faileHandler.isDestroy = true;
         SoundMan.PlaySound(SoundType.Failure, 1f, false);
         UIMan.Push<UIFailure>(false);
       } else {
@@ -610,7 +610,7 @@ namespace Framework {
       UIMan.Push<UISuccessPanel>(false, _fruit.Fruit.position, _fruitData, _point, _targetIcon.position);
       // A fruit with ID 10 is counted, taken off the ring, and merging resumes from a neighbour,
       // preferring the previous one.
-      if (_fruitData.FruitID == 10) {
+      if (_fruitData.FruitID == Const.WatermelonID) {
         PlayerMan.AddWatermelonNum(1);
         _Vendor.ReportWatermelon();
         PlayerMan.AddActionNumber(TaskTag.Melon, 1);
@@ -640,14 +640,14 @@ namespace Framework {
         // Once the target list is used up the target stays at 10. With 4 targets and index 3, 4 <=
         // 4 picks 10.
         if (_targetData.FruitIDs.Length <= _targetIndex + 1) {
-          _targetId = 10;
+          _targetId = Const.WatermelonID;
         } else {
           _targetIndex++;
           _targetId = _targetData.FruitIDs[_targetIndex];
         }
       } else {
         _targetId = targetId;
-        if (targetId == 10) {
+        if (targetId == Const.WatermelonID) {
           // An index past the end keeps every later advance at 10.
           _targetIndex = _targetData.FruitIDs.Length;
         } else {
@@ -694,7 +694,7 @@ namespace Framework {
       // The flag is cleared first so that the FinishState entered below runs the normal win and
       // loss checks instead of coming back here.
       IsGuide = false;
-      if (_fruitData.FruitID == 10) {
+      if (_fruitData.FruitID == Const.WatermelonID) {
         SubFruitRecord(_currentNode);
         Delete(_currentNode.ID);
         _fruitItems.Remove(_currentNode.ID);
@@ -976,17 +976,17 @@ namespace Framework {
     public void PlayGuide() {
       TimeMan.doOnce(.2f, () => {
         PromptPopupPanel(PopupType.Guide, () => {
-          GameSystem.instance.StartCoroutine(CreatGuideFruit());
+          GameSystem.instance.StartCoroutine(CreateGuideFruit());
         });
       });
     }
 
-    IEnumerator<WaitForSeconds> CreatGuideFruit() {
+    IEnumerator<WaitForSeconds> CreateGuideFruit() {
       yield return new WaitForSeconds(.2f);
       // Items are keyed by _index counting from 1, while other code looks them up by node.ID. The
       // guide data IDs therefore need to run 1, 2, 3 in list order.
       _index = 1;
-      GuideNode data = XSingleton<GuideNodeAgent>.GetInstace._GuideNode;
+      GuideNode data = XSingleton<GuideNodeAgent>.GetInstance._GuideNode;
       foreach (var item in data.guideNodes) {
         _currentNode = new Node(item.ID, item.Angle, item.FruitID, item.Radius);
         _fruitItem = ResMan.Clone("uipanel/uigamemain/fruit_Item", "furit", _parent);
@@ -1091,9 +1091,9 @@ namespace Framework {
       _skillIndex = 0;
       _skillNodes.Clear();
       PlayerMan.SubBombNum(1);
-      List<Node> items = new List<Node>(3);
+      List<Node> items = new List<Node>(Const.BombNumber);
       // With three or fewer fruits, all of them are hit.
-      if (3 >= _fruitItems.Count) {
+      if (Const.BombNumber >= _fruitItems.Count) {
         foreach (var item in _fruitItems) {
           items.Add(item.Value.FruitNode);
         }
@@ -1101,14 +1101,14 @@ namespace Framework {
         // The walk only takes a dictionary entry when its position equals randoms[addIndex]. The
         // returned indices therefore have to be ascending and distinct, or fewer than three nodes
         // are picked.
-        List<int> randoms = ToolsMan.GetRandomNumber(0, _fruitItems.Count, 3);
+        List<int> randoms = ToolsMan.GetRandomNumber(0, _fruitItems.Count, Const.BombNumber);
         int addIndex = 0;
         int curIndex = 0;
         foreach (var item in _fruitItems) {
           if (curIndex == randoms[addIndex]) {
             addIndex++;
             items.Add(item.Value.FruitNode);
-            if (addIndex >= 3) {
+            if (addIndex >= Const.BombNumber) {
               break;
             }
           }
@@ -1172,20 +1172,20 @@ namespace Framework {
       _skillNodes.Clear();
       PlayerMan.SubBombNum(1);
       PlayerMan.AddActionNumber(TaskTag.UseItem, 1);
-      List<Node> items = new List<Node>(3);
-      if (3 >= _fruitItems.Count) {
+      List<Node> items = new List<Node>(Const.BombNumber);
+      if (Const.BombNumber >= _fruitItems.Count) {
         foreach (var item in _fruitItems) {
           items.Add(item.Value.FruitNode);
         }
       } else {
-        List<int> randoms = ToolsMan.GetRandomNumber(0, _fruitItems.Count, 3);
+        List<int> randoms = ToolsMan.GetRandomNumber(0, _fruitItems.Count, Const.BombNumber);
         int addIndex = 0;
         int curIndex = 0;
         foreach (var item in _fruitItems) {
           if (curIndex == randoms[addIndex]) {
             addIndex++;
             items.Add(item.Value.FruitNode);
-            if (addIndex >= 3) {
+            if (addIndex >= Const.BombNumber) {
               break;
             }
           }

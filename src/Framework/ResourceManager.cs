@@ -33,9 +33,9 @@ namespace Framework
             SetResourceHelper(new ResourceHelp());
         }
 
-        public void SetResourceHelper(IResourceHelp resourceHelpe)
+        public void SetResourceHelper(IResourceHelp resourceHelp)
         {
-            this._resourceHelp = resourceHelpe;
+            this._resourceHelp = resourceHelp;
         }
 
         #region --工具方法--
@@ -46,7 +46,7 @@ namespace Framework
 
         public GameObject Clone(string path, string name, Transform parent = null)
         {
-            return _resourceHelp?.Clone(path, name, parent) ?? null;
+            return _resourceHelp?.Clone(path, name, parent);
         }
 
         public T LoadAsset<T>(string path) where T : UnityEngine.Object

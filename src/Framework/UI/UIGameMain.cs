@@ -141,7 +141,7 @@ namespace Framework.UI
 				_root_top.anchoredPosition = new Vector2(0, -ScreenFitter.SAFE_TOP_HEIGHT);
 			}
 
-			// Set before line 186 reads it, so the score label always starts hidden.
+			// Set before the score label below reads it, so the label always starts hidden.
 			_hideScoreLabel = true;
 
 			// TouchMan and GameController get their nodes before the touch listeners below are
@@ -151,7 +151,7 @@ namespace Framework.UI
 			TouchMan.UICamera = UIMan.uiCamera;
 			TouchMan.UICanvas = UIMan.uiCanvas;
 
-			_gameController = XSingleton<GameController>.GetInstace;
+			_gameController = XSingleton<GameController>.GetInstance;
 			_gameController.SetItemParent = _Items;
 			_gameController.Point = _point;
 			_gameController.FXBotNode = _fxbot;
@@ -179,7 +179,7 @@ namespace Framework.UI
 			_withdraw_redot.gameObject.SetActive(false);
 			_task_redot.gameObject.SetActive(false);
 			_luckydraw_redot.gameObject.SetActive(false);
-			// Same test as line 214: the countdown background shows only while the cooldown
+			// Same test as the countdown start below: the background shows only while the cooldown
 			// timestamp is still in the future.
 			_time_bg.gameObject.SetActive(Player.RegularTime > TimeMan.GetTimeStamp());
 			_watermelon.gameObject.SetActive(Player.WatermelonNum > 0);
@@ -212,8 +212,8 @@ namespace Framework.UI
 			EventMan.AddListener<HammerEventArgs>(OnHammerEvent);
 			EventMan.AddListener<WatermelonEventArgs>(OnWatermelonEvent);
 			EventMan.AddListener<GuideFinishEventArgs>(OnGuideFinishEvent);
-			EventMan.AddListener<CDRewardEventArgs>(OnCDRwardEvent);
-			EventMan.AddListener<OpenWithdrawalFingle>(OnWithdrawFingle);
+			EventMan.AddListener<CDRewardEventArgs>(OnCDRewardEvent);
+			EventMan.AddListener<OpenWithdrawalFingle>(OnWithdrawFinger);
 			#endregion
 
 			if (Player.RegularTime > TimeMan.GetTimeStamp())
@@ -224,7 +224,7 @@ namespace Framework.UI
 			// The finger hint on the withdraw button needs both a positive balance and the guide
 			// flag. OnWithdrawMoneyEvent clears that flag.
 			if (Player.PlayerMoney > 0 && Player.IsWithdrawalBtnGuide)
-				OnWithdrawFingle(null, null);
+				OnWithdrawFinger(null, null);
 
 			// With business closed, all cash-related UI is hidden. The barrage, prompt and
 			// heartbeat loops also return early in that case.
@@ -259,10 +259,10 @@ namespace Framework.UI
 			EventMan.RemoveListener<HammerEventArgs>(OnHammerEvent);
 			EventMan.RemoveListener<WatermelonEventArgs>(OnWatermelonEvent);
 			EventMan.RemoveListener<GuideFinishEventArgs>(OnGuideFinishEvent);
-			EventMan.RemoveListener<CDRewardEventArgs>(OnCDRwardEvent);
-			EventMan.RemoveListener<OpenWithdrawalFingle>(OnWithdrawFingle);
+			EventMan.RemoveListener<CDRewardEventArgs>(OnCDRewardEvent);
+			EventMan.RemoveListener<OpenWithdrawalFingle>(OnWithdrawFinger);
 			if (_timerHandler != null)
-				_timerHandler.isDestory = true;
+				_timerHandler.isDestroy = true;
 		}
 
 		public override void OnInit()
@@ -294,7 +294,7 @@ namespace Framework.UI
 			if (GameCon.IsSkill) return;
 
 
-			GameController.GetInstace.SetState(Game.GameState.FireState);
+			GameController.GetInstance.SetState(Game.GameState.FireState);
 		}
 
 		private void OnCompleteTarget(object obj, IEventArgs args)
@@ -304,7 +304,7 @@ namespace Framework.UI
 			_target_icon.gameObject.SetActive(true);
 			// FruitID 10 uses the "baoxiang" sprite from the common atlas at 176x152. Every other
 			// target uses its own fruit icon at 170x170.
-			if (e.TargetData.FruitID == 10)
+			if (e.TargetData.FruitID == Const.WatermelonID)
 			{
 				SpritesUtill.SetSprite(_target_icon, "baoxiang", SpritesType.CommonAtlas);
 				_target_icon.rectTransform.sizeDelta = _treasureSize;
@@ -441,7 +441,7 @@ namespace Framework.UI
 			GameSystem._Vendor.GetRedPacketConfig(RedPacketType.CD);
 		}
 
-		private void OnCDRwardEvent(object obj, IEventArgs args)
+		private void OnCDRewardEvent(object obj, IEventArgs args)
 		{
 			_time_bg.gameObject.SetActive(true);
 			OnPlayRegularTime();
@@ -586,7 +586,7 @@ namespace Framework.UI
 
 		}
 
-		private void OnWithdrawFingle(object obj, IEventArgs args)
+		private void OnWithdrawFinger(object obj, IEventArgs args)
 		{
 			GameCon.ShowFXFinger(_btn_money.transform.position, 0.65f);
 		}
@@ -613,7 +613,7 @@ namespace Framework.UI
 			// state changes, so the finger shows or hides only when the withdraw dot flips. A
 			// loop started before is ended, so one runs at a time.
 			if (_timerHandler != null)
-				_timerHandler.isDestory = true;
+				_timerHandler.isDestroy = true;
 			_timerHandler = TimeMan.doLoop(time, new Handler(() =>
 			{
 				if (GameCon.IsGuide) return;
@@ -699,8 +699,8 @@ namespace Framework.UI
 				d.transform.DOLocalMoveY(p.y + _dotGap, time).SetEase(Ease.Linear).SetLoops(10000);
 
 				// Scale grows 0.04 per dot: dot 0 is 1.0, dot 11 is 1.44.
-				float p2 = i * 0.04f + 1;
-				d.transform.DOScale(p2, time);
+				float scale = i * 0.04f + 1;
+				d.transform.DOScale(scale, time);
 			}
 		}
 

@@ -570,7 +570,7 @@ namespace Framework {
       PlayerMan.HistoryScore = _scoreNum;
     }
     void OnFaileCallBack() {
-      TimeMan.doOnce(2f, () => {
+      TimeMan.doOnce(Const.FaileTime, () => {
         // Every 0.05s one fruit is removed from each end until the ring is empty. Then the loop
         // stops and the failure panel opens.
         _faileHandler = TimeMan.doLoop(0.05f, FailEffect);

@@ -13,7 +13,7 @@ namespace UnityEngine
         {
             string animationState = animationEvent.stringParameter;
             int isLoop = animationEvent.intParameter;
-            _skeletonGraphic.PlayAnim(animationState, null, isLoop == 1 ? true : false);
+            _skeletonGraphic.PlayAnim(animationState, null, isLoop == 1);
         }
     }
 }
